@@ -10,9 +10,9 @@ namespace NETCommon.DataAccessLayer
 	/// </summary>
 	public abstract class XmlDataObject : IXmlDataObject
 	{
-		public abstract void ReadFromXml(XmlElement el);
+		public virtual void ReadFromXml(XmlElement el) { }
 
-		public abstract void WriteToXml(XmlWriter writer, bool writeElement);
+		public virtual void WriteToXml(XmlWriter writer, bool writeElement) { }
 
 		/// <summary>
 		/// The writer writes into the StringBuilder, so the text is complete only after Flush and
