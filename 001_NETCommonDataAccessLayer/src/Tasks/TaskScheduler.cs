@@ -281,7 +281,7 @@ namespace NETCommon.DataAccessLayer.Tasks
 			// then signals the event when it exits.
 			stop = true;
 			Thread.Sleep(2000);
-			endThreadScheduler.WaitOne();
+			threadScheduler.Join();
 			threadScheduler = null;
 			stop = false;
 		}
