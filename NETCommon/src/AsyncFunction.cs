@@ -39,14 +39,16 @@ namespace NETCommon
 				started(null);
 			thread = new Thread(delegate()
 			{
+				// As with a BackgroundWorker, an exception of the work ends it without ending the
+				// process, and completed still runs.
 				try
 				{
 					work(null);
 				}
-				finally
+				catch
 				{
-					Raise(completed, null);
 				}
+				Raise(completed, null);
 			});
 			thread.IsBackground = true;
 			thread.Start();
