@@ -3,6 +3,7 @@ using System.Xml;
 
 using FREngine;
 using NETCommon;
+using NETCommon.DataAccessLayer;
 using OCR;
 
 namespace OCR.Engines.FR
@@ -11,7 +12,7 @@ namespace OCR.Engines.FR
 	/// Settings of the recognition engine, grouped into one sub-object per area; each sub-object
 	/// reads and writes its own XML element.
 	/// </summary>
-	internal class FRSettings : NETCommon.XmlDataObject, IOCREngineSettings2, IOCREngineSettings
+	internal class FRSettings : NETCommon.DataAccessLayer.XmlDataObject, IOCREngineSettings2, IOCREngineSettings
 	{
 		private int maxRetries;
 

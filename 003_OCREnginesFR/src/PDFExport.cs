@@ -7,7 +7,7 @@ namespace OCR.Engines.FR
 	/// <summary>
 	/// Recognition mode, text restrictions, text type and recognition languages.
 	/// </summary>
-	internal class Recognizer : NETCommon.XmlDataObject
+	internal class Recognizer : NETCommon.DataAccessLayer.XmlDataObject
 	{
 		#region Internal variables
 
@@ -32,7 +32,7 @@ namespace OCR.Engines.FR
 
 		public override void ReadFromXml(System.Xml.XmlElement el)
 		{
-			NETCommon.ElementRW e = new NETCommon.ElementRW(el);
+			NETCommon.DataAccessLayer.ElementRW e = new NETCommon.DataAccessLayer.ElementRW(el);
 			
 			balancedMode = e.GetBool("BalancedMode");
 			fastMode = e.GetBool("FastMode");
@@ -52,7 +52,7 @@ namespace OCR.Engines.FR
 
 		public override void WriteToXml(System.Xml.XmlWriter writer, bool writeElement)
 		{
-			using (NETCommon.ElementRW e = new NETCommon.ElementRW(writer, writeElement ? "Recognizer" : ""))
+			using (NETCommon.DataAccessLayer.ElementRW e = new NETCommon.DataAccessLayer.ElementRW(writer, writeElement ? "Recognizer" : ""))
 			{
 				e.WriteBool("BalancedMode", balancedMode);
 				e.WriteBool("FastMode", fastMode);
@@ -167,7 +167,7 @@ namespace OCR.Engines.FR
 	/// PDF export options. The field initializers set the enum values by integer: mode 2 and
 	/// picture format 1.
 	/// </summary>
-	internal class PDFExport : NETCommon.XmlDataObject
+	internal class PDFExport : NETCommon.DataAccessLayer.XmlDataObject
 	{
 		#region  Internal variables
 
@@ -190,7 +190,7 @@ namespace OCR.Engines.FR
 		/// </summary>
 		public override void ReadFromXml(System.Xml.XmlElement el)
 		{
-			NETCommon.ElementRW e = new NETCommon.ElementRW(el);
+			NETCommon.DataAccessLayer.ElementRW e = new NETCommon.DataAccessLayer.ElementRW(el);
 			
 			embedFonts = e.GetBool("EmbedFonts");
 			pdfExportMode = (FREngine._PDFExportModeEnum)e.GetInt32("PdfExportMode");
@@ -208,7 +208,7 @@ namespace OCR.Engines.FR
 
 		public override void WriteToXml(System.Xml.XmlWriter writer, bool writeElement)
 		{
-			using (NETCommon.ElementRW e = new NETCommon.ElementRW(writer, writeElement ? "PdfExport" : ""))
+			using (NETCommon.DataAccessLayer.ElementRW e = new NETCommon.DataAccessLayer.ElementRW(writer, writeElement ? "PdfExport" : ""))
 			{
 				e.WriteBool("EmbedFonts", embedFonts);
 				e.WriteInt32("PdfExportMode", (int)pdfExportMode);

@@ -6,7 +6,7 @@ namespace OCR.Engines.FR
 	/// <summary>
 	/// Image clean-up and page handling options.
 	/// </summary>
-	internal class ImageProcessing : NETCommon.XmlDataObject
+	internal class ImageProcessing : NETCommon.DataAccessLayer.XmlDataObject
 	{
 		#region Internal variables
 
@@ -30,7 +30,7 @@ namespace OCR.Engines.FR
 		/// </summary>
 		public override void ReadFromXml(System.Xml.XmlElement el)
 		{
-			NETCommon.ElementRW e = new NETCommon.ElementRW(el);
+			NETCommon.DataAccessLayer.ElementRW e = new NETCommon.DataAccessLayer.ElementRW(el);
 
 			correctSkew = e.GetBool("CorrectSkew");
 			discardColorImage = e.GetBool("DiscardColorImage");
@@ -48,7 +48,7 @@ namespace OCR.Engines.FR
 
 		public override void WriteToXml(System.Xml.XmlWriter writer, bool writeElement)
 		{
-			using (NETCommon.ElementRW e = new NETCommon.ElementRW(writer, writeElement ? "ImageProcessing" : ""))
+			using (NETCommon.DataAccessLayer.ElementRW e = new NETCommon.DataAccessLayer.ElementRW(writer, writeElement ? "ImageProcessing" : ""))
 			{
 				e.WriteBool("CorrectSkew", correctSkew);
 				e.WriteBool("DiscardColorImage", discardColorImage);
@@ -133,7 +133,7 @@ namespace OCR.Engines.FR
 	/// Layout detection options. The field initializers turn picture and table detection on, but
 	/// only until ReadFromXml replaces every value.
 	/// </summary>
-	internal class PageAnalysis : NETCommon.XmlDataObject
+	internal class PageAnalysis : NETCommon.DataAccessLayer.XmlDataObject
 	{
 		#region  Internal variables
 
@@ -153,7 +153,7 @@ namespace OCR.Engines.FR
 		/// </summary>
 		public override void ReadFromXml(System.Xml.XmlElement el)
 		{
-			NETCommon.ElementRW e = new NETCommon.ElementRW(el);
+			NETCommon.DataAccessLayer.ElementRW e = new NETCommon.DataAccessLayer.ElementRW(el);
 			
 			detectInvertedImages = e.GetBool("DetectInvertedImages");
 			detectOrientation = e.GetBool("DetectOrientation");
@@ -166,7 +166,7 @@ namespace OCR.Engines.FR
 
 		public override void WriteToXml(System.Xml.XmlWriter writer, bool writeElement)
 		{
-			using (NETCommon.ElementRW e = new NETCommon.ElementRW(writer, writeElement ? "PageAnalysis" : ""))
+			using (NETCommon.DataAccessLayer.ElementRW e = new NETCommon.DataAccessLayer.ElementRW(writer, writeElement ? "PageAnalysis" : ""))
 			{
 				e.WriteBool("DetectInvertedImages", detectInvertedImages);
 				e.WriteBool("DetectOrientation", detectOrientation);
@@ -227,7 +227,7 @@ namespace OCR.Engines.FR
 	/// Table detection options. Its element may be missing from saved files; FRSettings then skips
 	/// reading it.
 	/// </summary>
-	internal class TableAnalysis : NETCommon.XmlDataObject
+	internal class TableAnalysis : NETCommon.DataAccessLayer.XmlDataObject
 	{
 		#region  Internal variables
 
@@ -245,7 +245,7 @@ namespace OCR.Engines.FR
 		/// </summary>
 		public override void ReadFromXml(System.Xml.XmlElement el)
 		{
-			NETCommon.ElementRW e = new NETCommon.ElementRW(el);
+			NETCommon.DataAccessLayer.ElementRW e = new NETCommon.DataAccessLayer.ElementRW(el);
 			
 			detectCellsOrientation = e.GetBool("DetectCellsOrientation", true);
 			rectangularTables = e.GetBool("RectangularTables", false);
@@ -255,7 +255,7 @@ namespace OCR.Engines.FR
 
 		public override void WriteToXml(System.Xml.XmlWriter writer, bool writeElement)
 		{
-			using (NETCommon.ElementRW e = new NETCommon.ElementRW(writer, writeElement ? "TableAnalysis" : ""))
+			using (NETCommon.DataAccessLayer.ElementRW e = new NETCommon.DataAccessLayer.ElementRW(writer, writeElement ? "TableAnalysis" : ""))
 			{
 				e.WriteBool("DetectCellsOrientation", detectCellsOrientation);
 				e.WriteBool("RectangularTables", rectangularTables);
@@ -297,7 +297,7 @@ namespace OCR.Engines.FR
 	/// Font style, colour and text extraction options. Style detection starts on and colour
 	/// detection off.
 	/// </summary>
-	internal class PageSynthesis : NETCommon.XmlDataObject
+	internal class PageSynthesis : NETCommon.DataAccessLayer.XmlDataObject
 	{
 		#region  Internal variables
 
@@ -321,7 +321,7 @@ namespace OCR.Engines.FR
 
 		public override void ReadFromXml(System.Xml.XmlElement el)
 		{
-			NETCommon.ElementRW e = new NETCommon.ElementRW(el);
+			NETCommon.DataAccessLayer.ElementRW e = new NETCommon.DataAccessLayer.ElementRW(el);
 			
 			detectBold = e.GetBool("DetectBold");
 			detectDropCaps = e.GetBool("DetectDropCaps");
@@ -343,7 +343,7 @@ namespace OCR.Engines.FR
 
 		public override void WriteToXml(System.Xml.XmlWriter writer, bool writeElement)
 		{
-			using (NETCommon.ElementRW e = new NETCommon.ElementRW(writer, writeElement ? "PageSynthesis" : ""))
+			using (NETCommon.DataAccessLayer.ElementRW e = new NETCommon.DataAccessLayer.ElementRW(writer, writeElement ? "PageSynthesis" : ""))
 			{
 				e.WriteBool("DetectBold", detectBold);
 				e.WriteBool("DetectDropCaps", detectDropCaps);

@@ -6,7 +6,7 @@ namespace OCR.Engines.FR
 	/// <summary>
 	/// XML export options; all four are on by default.
 	/// </summary>
-	internal class XMLExport : NETCommon.XmlDataObject
+	internal class XMLExport : NETCommon.DataAccessLayer.XmlDataObject
 	{
 		#region  Internal variables
 
@@ -25,7 +25,7 @@ namespace OCR.Engines.FR
 		/// </summary>
 		public override void ReadFromXml(System.Xml.XmlElement el)
 		{
-			NETCommon.ElementRW e = new NETCommon.ElementRW(el);
+			NETCommon.DataAccessLayer.ElementRW e = new NETCommon.DataAccessLayer.ElementRW(el);
 			writeCharAttributes = e.GetBool("WriteCharAttributes", true);
 			writeEnhacedCharAttributes = e.GetBool("WriteEnhancedCharAttributes", true);
 			// The key is spelled "WriteOriginalCoordonates". Renaming it would make files saved
@@ -38,7 +38,7 @@ namespace OCR.Engines.FR
 
 		public override void WriteToXml(System.Xml.XmlWriter writer, bool writeElement)
 		{
-			using (NETCommon.ElementRW e = new NETCommon.ElementRW(writer, writeElement ? "XMLExport" : ""))
+			using (NETCommon.DataAccessLayer.ElementRW e = new NETCommon.DataAccessLayer.ElementRW(writer, writeElement ? "XMLExport" : ""))
 			{
 				e.WriteBool("WriteCharAttributes", writeCharAttributes);
 				e.WriteBool("WriteEnhancedCharAttributes", writeEnhacedCharAttributes);

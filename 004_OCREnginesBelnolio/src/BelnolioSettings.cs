@@ -4,7 +4,7 @@ using System.IO;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Microsoft.Win32;
-using NETCommon.DataAccess;
+using NETCommon.DataAccessLayer;
 using OCR;
 
 namespace OCR.Engines.Belnolio
@@ -31,7 +31,7 @@ namespace OCR.Engines.Belnolio
 																  "nl"
 															  };
 
-		private static readonly string[] langNames = new string[] { 
+		internal static readonly string[] langNames = new string[] { 
 																	  "English",
 																	  "German",
 																	  "French",
