@@ -1,5 +1,6 @@
 using System;
 using System.ServiceProcess;
+using NETCommon.Services;
 
 namespace DeleteService
 {

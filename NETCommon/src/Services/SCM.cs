@@ -1,9 +1,10 @@
 using System;
+using System.IO;
 using System.ServiceProcess;
 using System.Runtime.InteropServices;
 
 
-namespace DeleteService
+namespace NETCommon.Services
 {
     /// <summary>
     ///   This class wraps a subset of the win32 API's specifically used to query computers
@@ -59,6 +60,28 @@ namespace DeleteService
         [DllImport("advapi32.dll", EntryPoint = "OpenService")]
         private extern static IntPtr OpenService(IntPtr scmHandle,
                                                  string serviceName, uint desiredAccess);
+
+        /// <summary>
+        ///   The QueryServiceConfig function retrieves the configuration parameters of a service.
+        /// </summary>
+        [DllImport("advapi32.dll", EntryPoint = "QueryServiceConfig")]
+        private extern static int QueryServiceConfig(IntPtr serviceHandle, IntPtr serviceConfig,
+                                                     uint bufSize, out uint bytesNeeded);
+
+        // QUERY_SERVICE_CONFIG, the block QueryServiceConfig fills.
+        [StructLayout(LayoutKind.Sequential)]
+        private class QueryServiceConfigInfo
+        {
+            public uint serviceType;
+            public uint startType;
+            public uint errorControl;
+            public string binaryPathName;
+            public string loadOrderGroup;
+            public uint tagId;
+            public string dependencies;
+            public string serviceStartName;
+            public string displayName;
+        }
 
         #endregion Imports
 
@@ -233,6 +256,135 @@ namespace DeleteService
             }
 
             return false;
+        }
+
+        /// <summary>
+        ///   Returns the account the service logs on as ("LocalSystem", "DOMAIN\user" or
+        ///   "user@domain"), or null if the service can't be opened or read.
+        /// </summary>
+        public string GetServiceAccount(string serviceName)
+        {
+            string account = null;
+            UseService(serviceName, delegate(IntPtr serviceHandle)
+            {
+                uint needed;
+                QueryServiceConfig(serviceHandle, IntPtr.Zero, 0, out needed);
+                if (needed == 0)
+                {
+                    return false;
+                }
+                IntPtr buffer = Marshal.AllocHGlobal((int)needed);
+                try
+                {
+                    if (QueryServiceConfig(serviceHandle, buffer, needed, out needed) == 0)
+                    {
+                        return false;
+                    }
+                    QueryServiceConfigInfo info = new QueryServiceConfigInfo();
+                    Marshal.PtrToStructure(buffer, info);
+                    account = info.serviceStartName;
+                    return true;
+                }
+                finally
+                {
+                    Marshal.FreeHGlobal(buffer);
+                }
+            });
+            return account;
+        }
+
+        /// <summary>
+        ///   Changes the account the service logs on as. A null password keeps the current one.
+        /// </summary>
+        /// <returns>Whether the change was made.</returns>
+        public bool ChangeServiceAccount(string serviceName, string account, string password)
+        {
+            return UseService(serviceName, delegate(IntPtr serviceHandle)
+            {
+                uint tagId;
+                return ChangeServiceConfig(serviceHandle, SERVICE_NO_CHANGE, SERVICE_NO_CHANGE,
+                    SERVICE_NO_CHANGE, null, null, out tagId, null, account, password, null) != 0;
+            });
+        }
+
+        // Opens the service with all access, runs the action on its handle and closes what it
+        // opened, as DeleteService does; false if the service can't be opened.
+        private bool UseService(string serviceName, Func<IntPtr, bool> action)
+        {
+            bool closeOnExit = !IsSCManagerOpen;
+            try
+            {
+                if (OpenSCManager() == false)
+                {
+                    return false;
+                }
+                IntPtr serviceHandle = OpenService(scmHandle, serviceName, SERVICE_ALL_ACCESS);
+                if (serviceHandle == IntPtr.Zero)
+                {
+                    return false;
+                }
+                try
+                {
+                    return action(serviceHandle);
+                }
+                finally
+                {
+                    CloseServiceHandle(serviceHandle);
+                }
+            }
+            finally
+            {
+                if (closeOnExit)
+                {
+                    CloseSCManager();
+                }
+            }
+        }
+
+        /// <summary>
+        ///   The profile folder of the LocalSystem account the service runs as by default. Where
+        ///   Windows has no system folder (Mono on Linux), the service runs as the user starting
+        ///   it, so that user's profile stands for it.
+        /// </summary>
+        public static string GetSystemProfilePath()
+        {
+            string system = Environment.GetFolderPath(Environment.SpecialFolder.System);
+            if (string.IsNullOrEmpty(system))
+            {
+                return Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
+            }
+            return Path.Combine(system, "config", "systemprofile");
+        }
+
+        // Office automation run from a service needs a Desktop folder in the account's profile.
+        static string SystemProfileDesktop
+        {
+            get { return Path.Combine(GetSystemProfilePath(), "Desktop"); }
+        }
+
+        /// <summary>
+        ///   Whether the service account's profile holds the folders Office needs.
+        /// </summary>
+        public static bool CheckSystemProfile()
+        {
+            return Directory.Exists(SystemProfileDesktop);
+        }
+
+        /// <summary>
+        ///   Creates the folders of the service account's profile that Office needs.
+        /// </summary>
+        /// <returns>Whether they exist now.</returns>
+        public static bool CreateSystemProfile()
+        {
+            try
+            {
+                Directory.CreateDirectory(SystemProfileDesktop);
+                return true;
+            }
+            catch
+            {
+                return false;
+            }
         }
 
         /// <summary>
