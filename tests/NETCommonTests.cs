@@ -105,6 +105,32 @@ namespace Tests
         }
 
         [Fact]
+        public void FileAnnouncedByAnEventIsQueuedOnlyOnceWritten()
+        {
+            FSFileQueue queue = new FSFileQueue();
+            FSFolder folder = new FSFolder { Filter = "PDF", FolderPath = root, Queue = queue };
+            folder.StartTracking();
+            try
+            {
+                using (FileStream stream = new FileStream(Path.Combine(root, "a.pdf"), FileMode.CreateNew, FileAccess.Write, FileShare.Read))
+                {
+                    for (int i = 0; i < 8; i++)
+                    {
+                        stream.WriteByte(1);
+                        stream.Flush();
+                        Thread.Sleep(100);
+                    }
+                    Assert.Equal(0, queue.SafeCount);
+                }
+                Assert.Equal(8, new FileInfo(WaitForFile(queue).FilePath).Length);
+            }
+            finally
+            {
+                folder.StopTracking();
+            }
+        }
+
+        [Fact]
         public void BlockReadingKeepsAtMostMaxFilesQueuedAndSkipsFilesStillThere()
         {
             Write("in", "1.doc");
@@ -193,6 +219,33 @@ namespace Tests
             f.Cancel(0);
             Assert.True(done.WaitOne(5000));
             Assert.Equal(new[] { "started", "working", "completed" }, calls.ToArray());
+        }
+
+        [Fact]
+        public void AsyncFunctionHandsStatusAndCompletionToTheWinFormsThreadThatRanIt()
+        {
+            int formsThread = 0;
+            List<int> threads = new List<int>();
+            Thread thread = new Thread(delegate()
+            {
+                formsThread = Thread.CurrentThread.ManagedThreadId;
+                SynchronizationContext.SetSynchronizationContext(new System.Windows.Forms.WindowsFormsSynchronizationContext());
+                bool completed = false;
+                AsyncFunction f = null;
+                f = new AsyncFunction(null,
+                    delegate(object d) { threads.Add(Thread.CurrentThread.ManagedThreadId); },
+                    delegate(object d) { threads.Add(Thread.CurrentThread.ManagedThreadId); completed = true; });
+                f.Run(delegate(object d) { f.RaiseStatus(null); });
+                for (int i = 0; i < 500 && !completed; i++)
+                {
+                    System.Windows.Forms.Application.DoEvents();
+                    Thread.Sleep(10);
+                }
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            Assert.True(thread.Join(10000));
+            Assert.Equal(new[] { formsThread, formsThread }, threads.ToArray());
         }
 
         [Fact]

@@ -8,8 +8,8 @@ namespace NETCommon.FS
 	/// <summary>
 	/// Watches FolderPath (and its subfolders when Subfolders is set) for files whose extension is
 	/// in Filter, and puts each into Queue as an FSFile carrying this folder's Tag.
-	/// TrackingType.FileSystemEvents queues the files that appear, after ReadAllFiles has queued
-	/// the existing ones; TrackingType.ReadFileBlocks reads the folder every second and keeps at
+	/// TrackingType.FileSystemEvents queues the files that appear once they are written, after
+	/// ReadAllFiles has queued the existing ones; TrackingType.ReadFileBlocks reads the folder every second and keeps at
 	/// most MaxFilesToRead of its files queued.
 	/// </summary>
 	public class FSFolder
@@ -103,12 +103,51 @@ namespace NETCommon.FS
 				}
 				else if (Matches(path))
 				{
-					Add(path);
+					ThreadPool.QueueUserWorkItem(delegate(object state)
+					{
+						if (WaitUntilWritten(path))
+							Add(path);
+					});
 				}
 			}
 			catch
 			{
 			}
+		}
+
+		/// <summary>
+		/// A file is announced when it is made, often before it is written: it is queued once it
+		/// can be opened alone and its size stays the same for a moment (two minutes at most).
+		/// False when it is gone.
+		/// </summary>
+		static bool WaitUntilWritten(string path)
+		{
+			long size = -1;
+			for (int i = 0; i < 600; i++)
+			{
+				try
+				{
+					using (FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.None))
+					{
+						if (stream.Length == size)
+							return true;
+						size = stream.Length;
+					}
+				}
+				catch (FileNotFoundException)
+				{
+					return false;
+				}
+				catch (DirectoryNotFoundException)
+				{
+					return false;
+				}
+				catch
+				{
+				}
+				Thread.Sleep(200);
+			}
+			return true;
 		}
 
 		void ReadBlock()
