@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 using System.Xml;
-using NETCommon;
+using NETCommon.DataAccessLayer;
 
 
 namespace PdfConverter.Engines
@@ -9,7 +9,7 @@ namespace PdfConverter.Engines
     /// <summary>
     /// PDF metadata and version options, persisted as XML and applied to a PdfNET export.
     /// </summary>
-    public class PdfExportSettings : NETCommon.XmlDataObject
+    public class PdfExportSettings : XmlDataObject
     {
         #region Private Members ##################################
 
