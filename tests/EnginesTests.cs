@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml;
@@ -73,6 +74,8 @@ namespace Tests
             Assert.Equal(pages, Pages(pdf));
             // The stamp is turned, so its letters come out on lines of their own.
             Assert.Contains("DEMO", System.Text.RegularExpressions.Regex.Replace(Tool("pdftotext", "-raw \"" + pdf + "\" -"), @"\s", ""));
+            Tool("pdftoppm", "-r 10 -png -f 1 -l 1 \"" + pdf + "\" \"" + pdf + "\"");
+            Assert.True(File.Exists(pdf + "-1.png"), "pdftoppm renders no page");
         }
 
         /// <summary>An uncompressed grey TIFF with one page per size.</summary>
@@ -221,6 +224,37 @@ namespace Tests
             Assert.Equal(300, engine2.Settings.GetProperty("Dpi"));
             Assert.Equal("Replace?", loaded.PopupConfirmer.Popups[0].Caption);
             Assert.Equal(xml, loaded.ToXml(true));
+        }
+
+        static T Find<T>(Control parent) where T : Control
+        {
+            foreach (Control c in parent.Controls)
+            {
+                T found = c as T ?? Find<T>(c);
+                if (found != null) return found;
+            }
+            return null;
+        }
+
+        [Fact]
+        public void ConfigControlEditsTheManagerInPlace()
+        {
+            PdfConverterEngineManager manager = NewManager();
+            using (Form form = new Form())
+            {
+                PdfConverter.Engines.UI.EngineManagerConfigControl control = new PdfConverter.Engines.UI.EngineManagerConfigControl();
+                form.Controls.Add(control);
+                form.Show();
+                control.EngineManager = manager;
+                ListView list = Find<ListView>(control);
+                Assert.Equal(manager.Associations.Count, list.Items.Count);
+                list.Items[list.Items.Count - 1].Selected = true;
+                foreach (Button b in Find<ListView>(control).Parent.Controls.OfType<Button>())
+                    if (b.Text == "Remove") b.PerformClick();
+                Assert.False(manager.Associations.Contains("pdf"));
+                Find<TextBox>(Find<TabControl>(control).TabPages[1]).Text = "Title %DATE%";
+                Assert.Equal("Title %DATE%", manager.PdfExportSettings.Title);
+            }
         }
     }
 }
