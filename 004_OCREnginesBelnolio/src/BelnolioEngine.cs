@@ -49,7 +49,7 @@ namespace OCR.Engines.Belnolio
 		public void Init()
 		{
 			if (!IsAvailable)
-				throw new OCREngineException(OCREngineError.InitFailed, new FileNotFoundException("The OCR program ocr.exe was not found."));
+				throw new OCREngineException(OCREngineError.InitFailed, new FileNotFoundException("The OCR program was not found (OcrPath, or ocr.exe on the search path)."));
 			initialized = true;
 		}
 

@@ -8,7 +8,6 @@ namespace OCR
 		InitFailed,
 		TermFailed,
 		NotInitialized,
-		NotAvailable,
 		RecogFailed,
 		Timeout
 	}
