@@ -140,12 +140,17 @@ namespace PdfConverter.Engines.UI
 		void InitializeComponent()
 		{
 			SuspendLayout();
+			// Sized before the pages fill, so that the anchors keep the layout below.
+			Size = new Size(441, 363);
 			tabs = new TabControl();
+			tabs.Size = Size;
 			tabs.Dock = DockStyle.Fill;
 			TabPage pageEngines = new TabPage("File types");
 			TabPage pagePdf = new TabPage("PDF");
 			TabPage pagePopups = new TabPage("Popups");
 			tabs.TabPages.AddRange(new TabPage[] { pageEngines, pagePdf, pagePopups });
+			foreach (TabPage page in tabs.TabPages)
+				page.Size = tabs.DisplayRectangle.Size;
 
 			// File types: the associations, and a new extension to add.
 			listAssocs = new ListView();
@@ -154,7 +159,7 @@ namespace PdfConverter.Engines.UI
 			listAssocs.HideSelection = false;
 			listAssocs.MultiSelect = false;
 			listAssocs.Columns.Add("Extension", 80);
-			listAssocs.Columns.Add("Engine", 250);
+			listAssocs.Columns.Add("Engine", 225);
 			listAssocs.Location = new Point(6, 6);
 			listAssocs.Size = new Size(320, 300);
 			listAssocs.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
@@ -215,7 +220,6 @@ namespace PdfConverter.Engines.UI
 
 			Controls.Add(tabs);
 			Name = "EngineManagerConfigControl";
-			Size = new Size(441, 363);
 			ResumeLayout(false);
 		}
 
