@@ -128,9 +128,16 @@ namespace PdfNET
 				for (int i = 0; i < frames; i++)
 				{
 					if (paged) img.SelectActiveFrame(FrameDimension.Page, i);
+					// Flattened onto white without alpha: PDF/A allows no transparency.
 					using (MemoryStream ms = new MemoryStream())
+					using (Bitmap rgb = new Bitmap(img.Width, img.Height, PixelFormat.Format24bppRgb))
 					{
-						img.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+						using (Graphics g = Graphics.FromImage(rgb))
+						{
+							g.Clear(Color.White);
+							g.DrawImage(img, 0, 0, img.Width, img.Height);
+						}
+						rgb.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
 						ms.Position = 0;
 						using (PdfSharp.Drawing.XImage ximg = PdfSharp.Drawing.XImage.FromStream(ms))
 						{
