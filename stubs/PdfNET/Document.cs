@@ -76,8 +76,6 @@ namespace PdfNET
 
 		public PdfExportSettings PdfExportSettings { get; private set; }
 
-		public int PageCount { get { return doc.PageCount; } }
-
 		/// <summary>Size of a page (1-based) in millimetres, turned as shown when rotated is set.</summary>
 		public SizeF GetPageSizeMM(int page, bool rotated)
 		{

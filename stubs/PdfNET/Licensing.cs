@@ -84,10 +84,10 @@ namespace PdfNET
 		Right
 	}
 
-	/// <summary>A text transformation matrix (PDF order a b c d e f).</summary>
+	/// <summary>The turning part of a text matrix, in PDF's order a b c d.</summary>
 	public class Matrix
 	{
-		public float A = 1, B, C, D = 1, E, F;
+		public float A = 1, B, C, D = 1;
 	}
 
 	/// <summary>Font, position (millimetres from the page's lower left corner), alignment, colour
