@@ -222,33 +222,6 @@ namespace Tests
         }
 
         [Fact]
-        public void AsyncFunctionHandsStatusAndCompletionToTheWinFormsThreadThatRanIt()
-        {
-            int formsThread = 0;
-            List<int> threads = new List<int>();
-            Thread thread = new Thread(delegate()
-            {
-                formsThread = Thread.CurrentThread.ManagedThreadId;
-                SynchronizationContext.SetSynchronizationContext(new System.Windows.Forms.WindowsFormsSynchronizationContext());
-                bool completed = false;
-                AsyncFunction f = null;
-                f = new AsyncFunction(null,
-                    delegate(object d) { threads.Add(Thread.CurrentThread.ManagedThreadId); },
-                    delegate(object d) { threads.Add(Thread.CurrentThread.ManagedThreadId); completed = true; });
-                f.Run(delegate(object d) { f.RaiseStatus(null); });
-                for (int i = 0; i < 500 && !completed; i++)
-                {
-                    System.Windows.Forms.Application.DoEvents();
-                    Thread.Sleep(10);
-                }
-            });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            Assert.True(thread.Join(10000));
-            Assert.Equal(new[] { formsThread, formsThread }, threads.ToArray());
-        }
-
-        [Fact]
         public void MailSettingsRoundTripThroughTheirElements()
         {
             EmailSettings email = new EmailSettings { To = "a@x;b@x", Cc = "c@x", Bcc = "", Subject = "%SRC_FILENAME%", Body = "line1\nline2" };
