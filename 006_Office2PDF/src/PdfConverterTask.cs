@@ -308,7 +308,7 @@ namespace Office2PDF
                     LogFile log = new LogFile(this.Application.Config.GetLogFilePath());
 
                     log.WriteMainSeparator();
-                    log.WriteLine("Conversion started: ", fi.FilePath);
+                    log.WriteLine("Conversion started: {0}", fi.FilePath);
 
                     try
                     {

@@ -116,7 +116,7 @@ namespace Office2PDF.UI
 		#region Logging
         void btnClearLog_Click(object sender, System.EventArgs e)
         {
-			Office2PDF.Application.ViewLog(System.IO.Path.Combine(txtLogFolder.Text, "conversion.log"));
+			Office2PDF.Application.ClearLog(System.IO.Path.Combine(txtLogFolder.Text, "conversion.log"));
         }
         
         void btnShowLog_Click(object sender, EventArgs e)
