@@ -1,0 +1,139 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+using Office2PDF;
+using Office2PDF.UI;
+
+namespace Tests
+{
+    public class ProgramsTests
+    {
+        static string NewRoot()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "o2p-programs-" + Guid.NewGuid().ToString("N"));
+            foreach (string sub in new string[] { "in", "out", "err" })
+                Directory.CreateDirectory(Path.Combine(root, sub));
+            return root;
+        }
+
+        static void DropImage(string root)
+        {
+            using (Bitmap image = new Bitmap(40, 30))
+                image.Save(Path.Combine(root, "in", "scan.png"), ImageFormat.Png);
+        }
+
+        /// <summary>
+        /// Pumps messages until the condition holds, for at most a minute.
+        /// </summary>
+        static bool WaitFor(Func<bool> condition)
+        {
+            DateTime end = DateTime.Now.AddSeconds(60);
+            while (!condition() && DateTime.Now < end)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                Thread.Sleep(100);
+            }
+            return condition();
+        }
+
+        static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+        }
+
+        /// <summary>
+        /// Fills the folder dialog the Add Folder button opens, as a user would, and presses OK.
+        /// </summary>
+        static void FillFolderDialogOnce(string root)
+        {
+            EventHandler fill = null;
+            fill = delegate
+            {
+                foreach (Form form in System.Windows.Forms.Application.OpenForms)
+                {
+                    if (!(form is FolderForm) || !form.Visible)
+                        continue;
+                    System.Windows.Forms.Application.Idle -= fill;
+                    form.Controls.Find("txtName", true)[0].Text = "Scans";
+                    form.Controls.Find("txtInput", true)[0].Text = Path.Combine(root, "in");
+                    form.Controls.Find("txtOutput", true)[0].Text = Path.Combine(root, "out");
+                    form.Controls.Find("txtError", true)[0].Text = Path.Combine(root, "err");
+                    CheckedListBox types = (CheckedListBox)form.Controls.Find("lstFilter", true)[0];
+                    for (int i = 0; i < types.Items.Count; i++)
+                        types.SetItemChecked(i, (string)types.Items[i] == "PNG");
+                    ((Button)form.Controls.Find("btnOK", true)[0]).PerformClick();
+                    return;
+                }
+            };
+            System.Windows.Forms.Application.Idle += fill;
+        }
+
+        [Fact]
+        public void MainWindowConvertsADroppedFileOfAFolderAddedThroughItsDialog()
+        {
+            string root = NewRoot();
+            Office2PDF.Application.IsService = false;
+            using (Office2PDF.Application app = new Office2PDF.Application(Path.Combine(root, "Office2PDFA.xml")))
+            using (MainForm window = new MainForm(app))
+            {
+                window.Show();
+                FillFolderDialogOnce(root);
+                Field<ToolStripButton>(window, "btnAddFolder").PerformClick();
+                Assert.Equal(Path.Combine(root, "in"), Assert.Single(app.Folders).InputFolder);
+
+                Field<ToolStripButton>(window, "btnStart").PerformClick();
+                DropImage(root);
+                ToolStripStatusLabel status = Field<ToolStripStatusLabel>(window, "labelStatus");
+                bool converted = WaitFor(() => File.Exists(Path.Combine(root, "out", "scan.pdf"))
+                    && status.Text.Contains("Succeeded: 1."));
+                app.Stop(5);
+                window.Hide();
+                Assert.True(converted, status.Text);
+                Assert.False(File.Exists(Path.Combine(root, "in", "scan.png")));
+            }
+        }
+
+        [Fact]
+        public void ServicePublishesItsStatisticsOverTcp()
+        {
+            string root = NewRoot();
+            string config = Path.Combine(NETCommon.Shell.Folders.GetCurrentProcessFolder(), "Office2PDFA.xml");
+            using (Office2PDF.Application setup = new Office2PDF.Application(config))
+            {
+                OfficeFolder folder = new OfficeFolder();
+                folder.Name = "Scans";
+                folder.InputFolder = Path.Combine(root, "in");
+                folder.OutputFolder = Path.Combine(root, "out");
+                folder.ErrorFolder = Path.Combine(root, "err");
+                folder.Filter = "PNG";
+                folder.AssemblyReferences = new string[0];
+                setup.Folders.Add(folder);
+            }
+            Office2PDF.Application.StartService();
+            try
+            {
+                DropImage(root);
+                int queue = 0, processed = 0, errors = 0;
+                string current;
+                Office2PDFObject remote = Office2PDF.Application.Current.GetRemoteObject();
+                Assert.True(System.Runtime.Remoting.RemotingServices.IsTransparentProxy(remote));
+                Assert.True(WaitFor(delegate
+                {
+                    remote.GetStatistics(out queue, out processed, out errors, out current);
+                    return processed >= 1;
+                }));
+                Assert.True(File.Exists(Path.Combine(root, "out", "scan.pdf")));
+            }
+            finally
+            {
+                Office2PDF.Application.StopService();
+                File.Delete(config);
+            }
+        }
+    }
+}
