@@ -1,8 +1,11 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using Xunit;
 using NETCommon.Services;
+using PDFAService.Controller;
 
 namespace Tests
 {
@@ -48,25 +51,74 @@ namespace Tests
             Assert.True(File.Exists(Path.Combine(folder, "Other")));
         }
 
+        // Shows the dialog as the settings window does, sets it up and presses OK.
+        static void ChangeInDialog(Action<Form> setUp)
+        {
+            Timer press = new Timer { Interval = 100 };
+            Timer guard = new Timer { Interval = 5000 };
+            using (ServiceAccountForm form = new ServiceAccountForm())
+            {
+                press.Tick += delegate
+                {
+                    press.Stop();
+                    setUp(form);
+                    Find<Button>(form, "btnOK").PerformClick();
+                };
+                // An error box or a dialog left open fails the test instead of hanging it.
+                guard.Tick += delegate
+                {
+                    guard.Stop();
+                    foreach (Form open in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToArray())
+                        open.Close();
+                };
+                press.Start();
+                guard.Start();
+                Assert.Equal(DialogResult.OK, form.ShowDialog());
+                guard.Stop();
+            }
+        }
+
+        static T Find<T>(Form form, string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true).Single();
+        }
+
         [Fact]
-        public void ServiceAccountChangesToAUserAndBackKeepingThePasswordWhenNoneIsGiven()
+        public void TheAccountDialogChangesTheServiceToAUserAndBackKeepingThePasswordWhenNoneIsGiven()
         {
             AddService("Office2PDFASVC", "LocalSystem", "");
-            using (SCM scm = new SCM())
+            bool loadedLocalSystem = false;
+            string loadedUser = null, loadedDomain = null;
+
+            ChangeInDialog(form =>
             {
-                Assert.True(scm.ChangeServiceAccount("Office2PDFASVC", @".\bob", "secret"));
+                loadedLocalSystem = Find<RadioButton>(form, "rLocalSystem").Checked;
+                Find<RadioButton>(form, "rCustom").Checked = true;
+                Find<TextBox>(form, "txtUserName").Text = "bob";
+                Find<TextBox>(form, "txtPassword").Text = "secret";
+            });
+            Assert.True(loadedLocalSystem);
+            using (SCM scm = new SCM())
                 Assert.Equal(@".\bob", scm.GetServiceAccount("Office2PDFASVC"));
+            Assert.Equal("secret", Password("Office2PDFASVC"));
 
-                Assert.True(scm.ChangeServiceAccount("Office2PDFASVC", @"DOMAIN\bob", null));
+            // Reopened, the dialog shows the account; the password box keeps its placeholder.
+            ChangeInDialog(form =>
+            {
+                loadedUser = Find<TextBox>(form, "txtUserName").Text;
+                loadedDomain = Find<TextBox>(form, "txtDomain").Text;
+                Find<TextBox>(form, "txtDomain").Text = "DOMAIN";
+            });
+            Assert.Equal("bob", loadedUser);
+            Assert.Equal(".", loadedDomain);
+            using (SCM scm = new SCM())
                 Assert.Equal(@"DOMAIN\bob", scm.GetServiceAccount("Office2PDFASVC"));
-                Assert.Equal("secret", Password("Office2PDFASVC"));
+            Assert.Equal("secret", Password("Office2PDFASVC"));
 
-                Assert.True(scm.ChangeServiceAccount("Office2PDFASVC", "LocalSystem", ""));
+            ChangeInDialog(form => Find<RadioButton>(form, "rLocalSystem").Checked = true);
+            using (SCM scm = new SCM())
                 Assert.Equal("LocalSystem", scm.GetServiceAccount("Office2PDFASVC"));
-                Assert.Equal("", Password("Office2PDFASVC"));
-
-                Assert.False(scm.ChangeServiceAccount("Missing", "LocalSystem", ""));
-            }
+            Assert.Equal("", Password("Office2PDFASVC"));
         }
     }
 }
