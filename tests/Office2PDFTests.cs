@@ -84,7 +84,7 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Starts processing and stops once the log shows the given number of finished files.
+		/// Starts processing (if not yet) and stops once the log shows that many finished files.
 		/// </summary>
 		void Run(int files, int seconds = 60)
 		{
@@ -125,6 +125,8 @@ namespace Tests
 			app.Config.SeparateErrorLog = true;
 			app.Config.ErrorLogFormat = "%INPUT_FOLDER%;%SRC_FILENAME%.%SRC_FILEEXT%;%ERROR_MESSAGE%";
 			OfficeFolder f = AddFolder("mixed", PostActionType.Delete);
+			// Dropped while the folder is watched.
+			app.Start();
 			string good = Png(f.InputFolder, "good.png");
 			string bad = Path.Combine(f.InputFolder, "bad.png");
 			File.WriteAllText(bad, "not an image");
@@ -306,10 +308,10 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Runs act once on the open dialog of that name while the calling code shows it modally; a
-		/// message box opened meanwhile is closed and counted.
+		/// Runs show, and act once on the dialog of that name that show opens modally; a message box
+		/// opened meanwhile is closed and counted.
 		/// </summary>
-		static void OnDialog(string name, Action<Form> act, Action onMessageBox)
+		static void WithDialog(string name, Action<Form> act, Action onMessageBox, Action show)
 		{
 			// Two timers: a timer does not tick again while its own handler runs, and act waits
 			// inside the message boxes it causes.
@@ -336,6 +338,15 @@ namespace Tests
 				boxes.Stop();
 			};
 			dialog.Start();
+			try
+			{
+				show();
+			}
+			finally
+			{
+				dialog.Dispose();
+				boxes.Dispose();
+			}
 		}
 
 		static T Find<T>(Form form, string name) where T : Control
@@ -353,7 +364,8 @@ namespace Tests
 			int warnings = 0;
 			bool keptOpen = false;
 			string input = Dir("new-in");
-			OnDialog("FolderForm", form =>
+			OfficeFolder added = null;
+			WithDialog("FolderForm", form =>
 			{
 				Find<TextBox>(form, "txtName").Text = "new";
 				Find<TextBox>(form, "txtInput").Text = taken.InputFolder;
@@ -365,9 +377,7 @@ namespace Tests
 				keptOpen = form.Visible && form.DialogResult == DialogResult.None;
 				Find<TextBox>(form, "txtInput").Text = input;
 				Find<Button>(form, "btnOK").PerformClick();
-			}, () => warnings++);
-
-			OfficeFolder added = list.AddNewFolder();
+			}, () => warnings++, () => added = list.AddNewFolder());
 
 			Assert.True(keptOpen);
 			Assert.Equal(1, warnings);
@@ -397,18 +407,16 @@ namespace Tests
 			f.EmailSettings.To = "a@example.org";
 			OfficeFolderListControl list = new OfficeFolderListControl();
 			list.Init(app);
-			OnDialog("FolderForm", form =>
-			{
-				Find<TextBox>(form, "txtName").Text = "renamed";
-				Find<Button>(form, "btnOK").PerformClick();
-			}, () => { });
-
 			using (Form window = new Form())
 			{
 				window.Controls.Add(list);
 				window.Show();
 				list.Rows[0].Selected = true;
-				list.EditSelectedFolder();
+				WithDialog("FolderForm", form =>
+				{
+					Find<TextBox>(form, "txtName").Text = "renamed";
+					Find<Button>(form, "btnOK").PerformClick();
+				}, () => { }, list.EditSelectedFolder);
 			}
 
 			Assert.Same(f, app.Folders.Single());
@@ -422,13 +430,11 @@ namespace Tests
 			app = NewApp();
 			string log = Path.Combine(root, "conversion.log");
 			File.WriteAllText(log, "old");
-			OnDialog("SettingsForm", form =>
+			WithDialog("SettingsForm", form =>
 			{
 				Find<Button>(form, "btnClearLog").PerformClick();
 				Find<Button>(form, "btnCancel").PerformClick();
-			}, () => { });
-
-			app.UI.ShowSettings();
+			}, () => { }, app.UI.ShowSettings);
 
 			Assert.False(File.Exists(log));
 		}
