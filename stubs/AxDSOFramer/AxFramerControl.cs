@@ -1,7 +1,9 @@
 // Stand-in for AxInterop.DSOFramer.dll, the Windows Forms wrapper of the DSOFramer ActiveX
 // document host (dsoframer.ocx), which can't be had here. AxFramerControl hosts the control by its
-// CLSID and hands the three calls the document viewer makes on to the loaded control. Mono has no
-// ActiveX, so no control is ever loaded and every call fails with InvalidActiveXStateException.
+// CLSID and hands the three calls the document viewer makes on to the loaded control. ActiveX
+// controls are hosted on Windows only. Elsewhere Mono's AxHost fails only when its window is made,
+// inside the window procedure, where Mono answers the error by closing all the program's forms, so
+// there creating the control throws at once instead.
 using System;
 using System.Reflection;
 using System.Windows.Forms;
@@ -13,6 +15,10 @@ namespace AxDSOFramer
 		public AxFramerControl()
 			: base("00460182-9e5e-11d5-b7c8-b8269041dd57")
 		{
+			if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+			{
+				throw new NotSupportedException("ActiveX controls can only be hosted on Windows");
+			}
 		}
 
 		public virtual void Open(object document)
