@@ -2,7 +2,9 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Runtime.Remoting.Channels;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -47,30 +49,41 @@ namespace Tests
         }
 
         /// <summary>
-        /// Fills the folder dialog the Add Folder button opens, as a user would, and presses OK.
+        /// Clicks Add Folder and fills the dialog it opens as a user would, then presses OK. Any
+        /// other dialog (a warning about the fields) is closed, so the folder is then not added.
         /// </summary>
-        static void FillFolderDialogOnce(string root)
+        static void AddFolderThroughDialog(MainForm window, string root)
         {
-            EventHandler fill = null;
-            fill = delegate
+            bool filled = false;
+            EventHandler fill = delegate
             {
-                foreach (Form form in System.Windows.Forms.Application.OpenForms)
+                Form form = System.Windows.Forms.Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.Modal);
+                if (form == null)
+                    return;
+                if (filled || !(form is FolderForm))
                 {
-                    if (!(form is FolderForm) || !form.Visible)
-                        continue;
-                    System.Windows.Forms.Application.Idle -= fill;
-                    form.Controls.Find("txtName", true)[0].Text = "Scans";
-                    form.Controls.Find("txtInput", true)[0].Text = Path.Combine(root, "in");
-                    form.Controls.Find("txtOutput", true)[0].Text = Path.Combine(root, "out");
-                    form.Controls.Find("txtError", true)[0].Text = Path.Combine(root, "err");
-                    CheckedListBox types = (CheckedListBox)form.Controls.Find("lstFilter", true)[0];
-                    for (int i = 0; i < types.Items.Count; i++)
-                        types.SetItemChecked(i, (string)types.Items[i] == "PNG");
-                    ((Button)form.Controls.Find("btnOK", true)[0]).PerformClick();
+                    form.Close();
                     return;
                 }
+                filled = true;
+                form.Controls.Find("txtName", true)[0].Text = "Scans";
+                form.Controls.Find("txtInput", true)[0].Text = Path.Combine(root, "in");
+                form.Controls.Find("txtOutput", true)[0].Text = Path.Combine(root, "out");
+                form.Controls.Find("txtError", true)[0].Text = Path.Combine(root, "err");
+                CheckedListBox types = (CheckedListBox)form.Controls.Find("lstFilter", true)[0];
+                for (int i = 0; i < types.Items.Count; i++)
+                    types.SetItemChecked(i, (string)types.Items[i] == "PNG");
+                ((Button)form.Controls.Find("btnOK", true)[0]).PerformClick();
             };
             System.Windows.Forms.Application.Idle += fill;
+            try
+            {
+                Field<ToolStripButton>(window, "btnAddFolder").PerformClick();
+            }
+            finally
+            {
+                System.Windows.Forms.Application.Idle -= fill;
+            }
         }
 
         [Fact]
@@ -82,8 +95,7 @@ namespace Tests
             using (MainForm window = new MainForm(app))
             {
                 window.Show();
-                FillFolderDialogOnce(root);
-                Field<ToolStripButton>(window, "btnAddFolder").PerformClick();
+                AddFolderThroughDialog(window, root);
                 Assert.Equal(Path.Combine(root, "in"), Assert.Single(app.Folders).InputFolder);
 
                 Field<ToolStripButton>(window, "btnStart").PerformClick();
@@ -132,6 +144,10 @@ namespace Tests
             finally
             {
                 Office2PDF.Application.StopService();
+                // Frees the port for a service started after the test.
+                IChannel tcp = ChannelServices.GetChannel("tcp");
+                if (tcp != null)
+                    ChannelServices.UnregisterChannel(tcp);
                 File.Delete(config);
             }
         }
