@@ -197,7 +197,17 @@ namespace Tests
 		static void RunScripts()
 		{
 			using (Office2PDFTests test = new Office2PDFTests())
-				test.ScriptsBeforeConversion();
+			{
+				try
+				{
+					test.ScriptsBeforeConversion();
+				}
+				catch (Exception e)
+				{
+					// xunit's exceptions can't leave the domain; their text and the log can.
+					throw new Exception(e.Message + Environment.NewLine + test.Log());
+				}
+			}
 		}
 
 		void ScriptsBeforeConversion()
