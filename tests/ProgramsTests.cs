@@ -90,12 +90,16 @@ namespace Tests
         public void MainWindowConvertsADroppedFileOfAFolderAddedThroughItsDialog()
         {
             string root = NewRoot();
+            SynchronizationContext context = SynchronizationContext.Current;
             Office2PDF.Application.IsService = false;
             using (Office2PDF.Application app = new Office2PDF.Application(Path.Combine(root, "Office2PDFA.xml")))
             using (MainForm window = new MainForm(app))
             {
                 window.Show();
                 AddFolderThroughDialog(window, root);
+                // Mono's window put a WinForms context here, which posts to the thread that made the
+                // process's first one: maybe an earlier test's, which pumps no more.
+                SynchronizationContext.SetSynchronizationContext(context);
                 Assert.Equal(Path.Combine(root, "in"), Assert.Single(app.Folders).InputFolder);
 
                 Field<ToolStripButton>(window, "btnStart").PerformClick();
@@ -114,7 +118,10 @@ namespace Tests
         public void ServicePublishesItsStatisticsOverTcp()
         {
             string root = NewRoot();
+            // The service reads the settings beside the program; a user's own are put back after.
             string config = Path.Combine(NETCommon.Shell.Folders.GetCurrentProcessFolder(), "Office2PDFA.xml");
+            string users = File.Exists(config) ? File.ReadAllText(config) : null;
+            File.Delete(config);
             using (Office2PDF.Application setup = new Office2PDF.Application(config))
             {
                 OfficeFolder folder = new OfficeFolder();
@@ -126,9 +133,9 @@ namespace Tests
                 folder.AssemblyReferences = new string[0];
                 setup.Folders.Add(folder);
             }
-            Office2PDF.Application.StartService();
             try
             {
+                Office2PDF.Application.StartService();
                 DropImage(root);
                 int queue = 0, processed = 0, errors = 0;
                 string current;
@@ -143,12 +150,15 @@ namespace Tests
             }
             finally
             {
+                if (users != null)
+                    File.WriteAllText(config, users);
+                else
+                    File.Delete(config);
                 Office2PDF.Application.StopService();
                 // Frees the port for a service started after the test.
                 IChannel tcp = ChannelServices.GetChannel("tcp");
                 if (tcp != null)
                     ChannelServices.UnregisterChannel(tcp);
-                File.Delete(config);
             }
         }
     }
