@@ -3,13 +3,9 @@ using System.Windows.Forms;
 namespace NETCommon.UI.Controls
 {
 	/// <summary>
-	/// The tab control of the settings dialogs: tabs of fixed size.
+	/// The tab control of the settings dialogs.
 	/// </summary>
 	public class CustomTabControl : TabControl
 	{
-		public CustomTabControl()
-		{
-			this.SizeMode = TabSizeMode.Fixed;
-		}
 	}
 }
