@@ -97,6 +97,24 @@ namespace Tests
                 Assert.Equal(Path.Combine(watched, "sub"), file.FolderPath);
                 Thread.Sleep(1500);
                 Assert.Null(queue.Dequeue());
+
+                // A folder made with files in it, each queued once, also after its first copy was
+                // taken. Mono's watcher hands each event to the thread pool; held up there, the
+                // files are written once the folder is watched and before its own event lists it,
+                // so that listing and the files' own events both announce them.
+                ManualResetEvent held = new ManualResetEvent(false);
+                for (int i = 0; i < 64; i++)
+                    ThreadPool.QueueUserWorkItem(delegate { held.WaitOne(); });
+                Directory.CreateDirectory(Path.Combine(watched, "batch"));
+                Thread.Sleep(100);
+                string[] copied = { Write("in", "batch", "p1.doc"), Write("in", "batch", "p2.doc") };
+                Thread.Sleep(100);
+                held.Set();
+                List<string> taken = new List<string> { WaitForFile(queue).FilePath, WaitForFile(queue).FilePath };
+                Thread.Sleep(1500);
+                Assert.Null(queue.Dequeue());
+                taken.Sort();
+                Assert.Equal(copied, taken);
             }
             finally
             {

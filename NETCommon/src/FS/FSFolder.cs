@@ -18,8 +18,9 @@ namespace NETCommon.FS
 
 		FileSystemWatcher watcher;
 		Timer timer;
-		// Files queued by block reading; kept until they leave the folder, so a file that is
-		// being converted is not queued again.
+		// Files queued by block reading or by events; kept until they leave the folder, so a file
+		// that is being converted is not queued again, nor one that a new folder's listing and its
+		// own event both announce.
 		readonly HashSet<string> read = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
 		public FSFolder()
@@ -64,6 +65,7 @@ namespace NETCommon.FS
 				w.IncludeSubdirectories = Subfolders;
 				w.Created += delegate(object sender, FileSystemEventArgs e) { Found(e.FullPath); };
 				w.Renamed += delegate(object sender, RenamedEventArgs e) { Found(e.FullPath); };
+				w.Deleted += delegate(object sender, FileSystemEventArgs e) { Forget(); };
 				w.EnableRaisingEvents = true;
 				watcher = w;
 			}
@@ -89,7 +91,7 @@ namespace NETCommon.FS
 		}
 
 		/// <summary>
-		/// A path that appeared: a file is queued; a folder moved in brings its files along.
+		/// A path that appeared: a file is queued once; a folder moved in brings its files along.
 		/// </summary>
 		void Found(string path)
 		{
@@ -99,14 +101,16 @@ namespace NETCommon.FS
 				{
 					if (Subfolders)
 						foreach (string file in ListFiles(path))
-							Add(file);
+							Found(file);
 				}
 				else if (Matches(path))
 				{
 					ThreadPool.QueueUserWorkItem(delegate(object state)
 					{
 						if (WaitUntilWritten(path))
-							Add(path);
+							lock (read)
+								if (read.Add(path))
+									Add(path);
 					});
 				}
 			}
@@ -156,7 +160,7 @@ namespace NETCommon.FS
 			{
 				lock (read)
 				{
-					read.RemoveWhere(delegate(string file) { return !File.Exists(file); });
+					Forget();
 					int free = MaxFilesToRead;
 					foreach (string file in read)
 						if (Queue.Contains(file))
@@ -176,6 +180,15 @@ namespace NETCommon.FS
 			catch
 			{
 			}
+		}
+
+		/// <summary>
+		/// Forgets the queued files that have left the folder.
+		/// </summary>
+		void Forget()
+		{
+			lock (read)
+				read.RemoveWhere(delegate(string file) { return !File.Exists(file); });
 		}
 
 		bool Add(string file)
