@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -236,25 +237,66 @@ namespace Tests
             return null;
         }
 
+        /// <summary>The settings dialog's config control, shown in the form and editing the manager; its list of associations.</summary>
+        static ListView ShowConfigControl(Form form, PdfConverterEngineManager manager)
+        {
+            PdfConverter.Engines.UI.EngineManagerConfigControl control = new PdfConverter.Engines.UI.EngineManagerConfigControl();
+            form.Controls.Add(control);
+            form.Show();
+            control.EngineManager = manager;
+            return Find<ListView>(control);
+        }
+
         [Fact]
         public void ConfigControlEditsTheManagerInPlace()
         {
             PdfConverterEngineManager manager = NewManager();
             using (Form form = new Form())
             {
-                PdfConverter.Engines.UI.EngineManagerConfigControl control = new PdfConverter.Engines.UI.EngineManagerConfigControl();
-                form.Controls.Add(control);
-                form.Show();
-                control.EngineManager = manager;
-                ListView list = Find<ListView>(control);
+                ListView list = ShowConfigControl(form, manager);
                 Assert.Equal(manager.Associations.Count, list.Items.Count);
                 list.Items[list.Items.Count - 1].Selected = true;
-                foreach (Button b in Find<ListView>(control).Parent.Controls.OfType<Button>())
+                foreach (Button b in list.Parent.Controls.OfType<Button>())
                     if (b.Text == "Remove") b.PerformClick();
                 Assert.False(manager.Associations.Contains("pdf"));
-                Find<TextBox>(Find<TabControl>(control).TabPages[1]).Text = "Title %DATE%";
+                Find<TextBox>(Find<TabControl>(form).TabPages[1]).Text = "Title %DATE%";
                 Assert.Equal("Title %DATE%", manager.PdfExportSettings.Title);
             }
+        }
+
+        [Fact]
+        public void AnEnginesSettingsShowLiveEachTimeItsAssociationIsEdited()
+        {
+            PdfConverterEngineManager manager = NewManager();
+            PdfConverter.Engines.Office.OfficeHostEngine engine = new PdfConverter.Engines.Office.OfficeHostEngine();
+            manager.Engines.Add(engine);
+            manager.Associations.Add(new PdfConverterEngineAssociation("doc", "OfficeHost"));
+            using (Form form = new Form())
+            {
+                ListView list = ShowConfigControl(form, manager);
+                list.Items[list.Items.Count - 1].Selected = true;
+                Button edit = list.Parent.Controls.OfType<Button>().Single(b => b.Text == "Edit");
+                for (int i = 0; i < 2; i++)
+                {
+                    PropertyGrid shown = null;
+                    using (Timer timer = new Timer { Interval = 200 })
+                    {
+                        timer.Tick += delegate
+                        {
+                            Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Name == "ExtEngineForm");
+                            if (dialog == null) return;
+                            timer.Stop();
+                            PropertyGrid grid = Find<PropertyGrid>(dialog);
+                            if (grid != null && !grid.IsDisposed && grid.SelectedObject == engine.Settings) shown = grid;
+                            dialog.Close();
+                        };
+                        timer.Start();
+                        edit.PerformClick();
+                    }
+                    Assert.NotNull(shown);
+                }
+            }
+            Assert.Null(TypeDescriptor.GetProperties(engine.Settings, new Attribute[] { BrowsableAttribute.Yes })["Control"]);
         }
     }
 }

@@ -104,7 +104,8 @@ namespace PdfConverter.Engines.OCREng
 	}
 
 	/// <summary>
-	/// The OCR engine's own settings; the control opens its settings dialog.
+	/// The OCR engine's own settings; the control opens its settings dialog. The dialog that shows
+	/// the control disposes it on closing, so a new one is made for the next.
 	/// </summary>
 	internal class PdfOCREngineSettings : PdfConverterEngineSettings
 	{
@@ -135,7 +136,7 @@ namespace PdfConverter.Engines.OCREng
 		{
 			get
 			{
-				if (control == null)
+				if (control == null || control.IsDisposed)
 				{
 					Panel panel = new Panel();
 					Button button = new Button();

@@ -86,7 +86,8 @@ namespace PdfConverter.Engines.Office
 
 	/// <summary>
 	/// The PDF printer the OfficeHost engine prints to, the folder that printer writes its PDFs
-	/// into, and how long to wait for one (seconds).
+	/// into, and how long to wait for one (seconds). The grid that edits them is made anew once the
+	/// dialog that showed it has disposed it.
 	/// </summary>
 	public class OfficeHostSettings : PdfConverterEngineSettings
 	{
@@ -131,11 +132,12 @@ namespace PdfConverter.Engines.Office
 			Timeout = 120;
 		}
 
+		[Browsable(false)]
 		public override Control Control
 		{
 			get
 			{
-				if (control == null)
+				if (control == null || control.IsDisposed)
 				{
 					control = new PropertyGrid();
 					control.ToolbarVisible = false;
