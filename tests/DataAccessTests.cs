@@ -1,7 +1,11 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
 using System.Data;
 using System.IO;
 using System.Threading;
+using System.Windows.Forms;
 using System.Xml;
 using Xunit;
 using NETCommon.DataAccessLayer;
@@ -14,13 +18,13 @@ namespace Tests
         public class Item : XmlDataObject
         {
             public string Name { get; set; }
-            public int Amount { get; set; }
+            public short Amount { get; set; }
 
             public override void ReadFromXml(XmlElement el)
             {
                 ElementRW r = new ElementRW(el);
                 Name = r.GetString("Name");
-                Amount = r.GetInt32("Amount");
+                Amount = (short)r.GetInt32("Amount");
             }
 
             public override void WriteToXml(XmlWriter writer, bool writeElement)
@@ -74,6 +78,51 @@ namespace Tests
         }
 
         [Fact]
+        public void EditsMadeWhileFilteredStayOnceTheFilterIsRemoved()
+        {
+            Items items = MakeItems();
+            items.Filter = "Amount>5";
+            items.Add(new Item { Name = "Added", Amount = 9 });
+            items.Remove(items[0]);
+            items.RemoveFilter();
+            Assert.Equal("Report,Invoice,Added", string.Join(",", Array.ConvertAll(items.ToArray(), i => i.Name)));
+        }
+
+        [Fact]
+        public void ABoundGridFollowsEachChangeOnce()
+        {
+            Items items = MakeItems();
+            List<ListChangedType> changes = new List<ListChangedType>();
+            using (Form form = new Form())
+            {
+                BindingSource source = new BindingSource(items, null);
+                DataGridView grid = new DataGridView { DataSource = source };
+                form.Controls.Add(grid);
+                form.Show();
+                items.ListChanged += (s, e) => changes.Add(e.ListChangedType);
+                source.Add(new Item { Name = "Added" });
+                source.Insert(0, new Item { Name = "Inserted" });
+                source.RemoveAt(0);
+                source.Remove(items[0]);
+                items.Remove(new Item());
+                ((IList)items)[0] = new Item { Name = "Set" };
+                items.AddRange(new[] { new Item { Name = "More" } });
+                source.Sort = "Amount DESC";
+                Assert.Equal(items.Count, grid.Rows.Count);
+                Assert.Equal("Invoice", grid.Rows[0].Cells["Name"].Value);
+            }
+            Assert.Equal("ItemAdded,ItemAdded,ItemDeleted,ItemDeleted,ItemChanged,Reset,Reset", string.Join(",", changes));
+        }
+
+        [Fact]
+        public void ALoneStarMatchesAnyTextButNoText()
+        {
+            Assert.True(Wildcard.CheckString("x", "*"));
+            Assert.False(Wildcard.CheckString("", "*"));
+            Assert.True(Wildcard.CheckString("", "^*"));
+        }
+
+        [Fact]
         public void ParseBatchSplitsOnGoLines()
         {
             string[] parts = DbExecuteCommand.ParseBatch("create table A(x int)\r\nGO\r\ngo\r\ninsert into A values(1)\r\n go \r\n");
@@ -115,6 +164,8 @@ namespace Tests
                 TaskScheduler scheduler = new TaskScheduler(cm);
                 Task task = scheduler.GetByDescription("cleanup");
                 Assert.Equal(7, task.TaskID);
+                Assert.Equal(7, scheduler.FindFirst(new[] { "Description", "LastRun" }, new object[] { "cleanup", null }).TaskID);
+                Assert.Single(scheduler.Find(new[] { "LastRun" }, null));
                 Assert.True(task.CalcNextTime() > DateTime.Now);
 
                 task.Period = TaskPeriod.Once;
@@ -131,6 +182,12 @@ namespace Tests
                 Task after = scheduler.GetObjectByID(7);
                 Assert.NotNull(after.LastRun);
                 Assert.Null(after.CalcNextTime());
+
+                // A flag that can't be set fails the start instead of running the task unmarked.
+                using (DbExecuteCommand ec = cm.CreateDbExecuteCommand())
+                    ec.ExecuteNonQuery("create trigger NoUpdates before update on TaskScheduler begin select raise(abort, 'read only'); end", null, null);
+                Assert.ThrowsAny<Exception>(() => after.Started());
+                Assert.False(after.IsRunning());
             }
             finally
             {

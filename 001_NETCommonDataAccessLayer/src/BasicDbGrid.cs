@@ -74,7 +74,7 @@ namespace NETCommon.DataAccessLayer
                     column.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
                 }
                 else
-                    column = new DataGridViewColumn();
+                    column = new DataGridViewTextBoxColumn();
 
                 column.ValueType = view.ClsType;
                 column.HeaderText = view.HeaderText;

@@ -223,7 +223,7 @@ namespace NETCommon.DataAccessLayer
 		public virtual T[] Find(string[] columnNames, object[] columnValues, bool and, ConsumeCallback cb)
 		{
 			string cmd = RawSelectCommand;
-			CommandType cmdType = GetCommandType(DbOperation.Select);
+			CommandType cmdType = CommandType.Text;
 			// Column values may be null or empty; only a nonempty array of a different length is
 			// rejected.
 			if (columnNames != null && columnValues != null && columnValues.Length > 0 &&
@@ -231,8 +231,8 @@ namespace NETCommon.DataAccessLayer
 				throw new ArgumentException("columnNames, columnValues");
 			string[] parameterNames = null;
 			object[] parameterValues = null;
-			// columnNames must not be null here. With values null or empty, indexing columnValues
-			// fails for a nonempty name list.
+			// columnNames must not be null here. With values null or empty, every column must be
+			// null.
 			if (columnNames.Length > 0)
 			{
 				cmd+=" where ";
@@ -242,13 +242,13 @@ namespace NETCommon.DataAccessLayer
 				for (int i = 0; i < parameterNames.Length; i++)
 				{
 					parameterNames[i] = "@" + columnNames[i];
-					// A null value is sent as DBNull, so the condition becomes "column = NULL"
-					// rather than IS NULL.
-					parameterValues[i] = columnValues[i] == null ? DBNull.Value : columnValues[i];
+					// A null value matches with IS NULL, since "column = NULL" is never true.
+					object value = columnValues == null || columnValues.Length == 0 ? null : columnValues[i];
+					parameterValues[i] = value == null ? DBNull.Value : value;
 					// Column names go into the SQL text as they are; only the values are
 					// parameters. For example, names {"A","B"} with and=false give "where A=@A or
 					// B=@B".
-					cmd += columnNames[i] + "=" + parameterNames[i];
+					cmd += columnNames[i] + (value == null ? " is null" : "=" + parameterNames[i]);
 					if (i < parameterNames.Length - 1) cmd += and ? " and " : " or ";
 				}
 			}

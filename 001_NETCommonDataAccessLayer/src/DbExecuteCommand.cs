@@ -23,6 +23,9 @@ namespace NETCommon.DataAccessLayer
         /// </summary>
         private static int deadlockPriority = 3;
         private static int deadlockResubmitAfter = 0;
+        // SQL Server's error number for a transaction chosen as the deadlock victim, the only
+        // failure that is resubmitted.
+        private const int DeadlockError = 1205;
 
         public static int DeadlockResubmitAfter
         {
@@ -122,7 +125,7 @@ namespace NETCommon.DataAccessLayer
 
                 return result;
             }
-            catch (SqlException)
+            catch (SqlException e) when (e.Number == DeadlockError)
             {
                 Thread.Sleep(DeadlockResubmitAfter);
                 //Try Resubmit the command
@@ -154,7 +157,7 @@ namespace NETCommon.DataAccessLayer
             {
                 return command.ExecuteScalar();
             }
-            catch (SqlException)
+            catch (SqlException e) when (e.Number == DeadlockError)
             {
                 Thread.Sleep(DeadlockResubmitAfter);
                 command = PrepareCommand(commandText, commandType, paramNames, paramValues);
@@ -182,7 +185,7 @@ namespace NETCommon.DataAccessLayer
             {
                 return command.ExecuteNonQuery();
             }
-            catch (SqlException)
+            catch (SqlException e) when (e.Number == DeadlockError)
             {
                 Thread.Sleep(DeadlockResubmitAfter);
                 command = PrepareCommand(commandText, commandType, paramNames, paramValues);
@@ -209,11 +212,12 @@ namespace NETCommon.DataAccessLayer
                 while ((line = r.ReadLine()) != null)
                 {
                     // Batches are split on lines that contain only "go", ignoring case and
-                    // whitespace. Empty batches between two "go" lines are still run.
+                    // whitespace. Empty batches between two "go" lines are skipped.
                     line = line.Trim().Trim(new char[] { '\n', '\r' }).Trim();
                     if (line.ToLower() == "go")
                     {
-                        command.Add(sqlcmd);
+                        if (!string.IsNullOrEmpty(sqlcmd))
+                            command.Add(sqlcmd);
                         sqlcmd = "";
                     }
                     else

@@ -34,10 +34,11 @@ namespace NETCommon.DataAccessLayer
 		public virtual void ToFile(string filePath)
 		{
 			// The file is created or overwritten; CloseOutput makes Close release the file handle.
-			XmlWriter writer = XmlWriter.Create(filePath, CreateXmlSettings(ConformanceLevel.Document, false));
-			WriteToXml(writer, true);
-			writer.Flush();
-			writer.Close();
+			using (XmlWriter writer = XmlWriter.Create(filePath, CreateXmlSettings(ConformanceLevel.Document, false)))
+			{
+				WriteToXml(writer, true);
+				writer.Flush();
+			}
 		}
 
 		public virtual void FromXml(string xml)

@@ -26,8 +26,8 @@ namespace NETCommon.DataAccessLayer {
         public static bool CheckString(string str, string value)
         {
 		    // A lone "*" rejects the empty string; "^*" matches only the empty string.
-		    if (value == "*" && str != "") //If empty strings are accepted, use "^*"
-			    return true;
+		    if (value == "*") //If empty strings are accepted, use "^*"
+			    return str != "";
 		    if (value == "^*" && str == "")
 			    return true;
 		    if (value.IndexOf('*') >= 0)

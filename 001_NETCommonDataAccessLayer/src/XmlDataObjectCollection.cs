@@ -76,12 +76,14 @@ namespace NETCommon.DataAccessLayer
 		{
 			if (readOnly) throw new InvalidOperationException("The collection is read only");
 			dataObjects.Insert(index, item);
+			if (savedData != null) savedData.Add(item);
 			FireInsert(index);
 		}
 
 		public virtual void RemoveAt(int index)
 		{
 			if (readOnly) throw new InvalidOperationException("The collection is read only");
+			if (savedData != null) savedData.Remove(dataObjects[index]);
 			dataObjects.RemoveAt(index);
 			FireRemove(index);
 		}
@@ -94,7 +96,10 @@ namespace NETCommon.DataAccessLayer
 			}
 			set
 			{
+				if (readOnly) throw new InvalidOperationException("The collection is read only");
+				if (savedData != null) savedData[savedData.IndexOf(dataObjects[index])] = value;
 				dataObjects[index] = value;
+				FireListChanged(ListChangedType.ItemChanged, index);
 			}
 		}
 
@@ -102,12 +107,14 @@ namespace NETCommon.DataAccessLayer
 		{
 			if (readOnly) throw new InvalidOperationException("The collection is read only");
 			dataObjects.Add(item);
+			if (savedData != null) savedData.Add(item);
 			FireAdd();
 		}
 
 		public virtual void Clear()
 		{
 			if (readOnly) throw new InvalidOperationException("The collection is read only");
+			if (savedData != null) savedData.RemoveAll(dataObjects.Contains);
 			dataObjects.Clear();
 			FireListChanged(ListChangedType.Reset, 0);
 		}
@@ -135,11 +142,11 @@ namespace NETCommon.DataAccessLayer
 		public virtual bool Remove(T item)
 		{
 			if (readOnly) throw new InvalidOperationException("The collection is read only");
-			// The index is taken before removal; for an item not in the list it is -1 and is still
-			// reported as deleted.
+			// The index is taken before removal; an item not in the list is not reported.
 			int index = dataObjects.IndexOf(item);
 			bool retVal = dataObjects.Remove(item);
-			FireRemove(index);
+			if (savedData != null) savedData.Remove(item);
+			if (retVal) FireRemove(index);
 
 			return retVal;
 		}
@@ -155,16 +162,14 @@ namespace NETCommon.DataAccessLayer
 
 		int System.Collections.IList.Add(object value)
 		{
-			// Add already raises ItemAdded, so binding clients receive that notification twice.
+			// Add raises ItemAdded.
 			this.Add(value as T);
-			FireAdd();
 			return (this.Count - 1);
 		}
 
 		void System.Collections.IList.Clear()
 		{
 			Clear();
-			FireListChanged(ListChangedType.Reset, 0);
 		}
 
 		bool System.Collections.IList.Contains(object value)
@@ -180,7 +185,6 @@ namespace NETCommon.DataAccessLayer
 		void System.Collections.IList.Insert(int index, object value)
 		{
 			this.Insert(index, value as T);
-			FireInsert(index);
 		}
 
 		bool System.Collections.IList.IsFixedSize
@@ -195,15 +199,12 @@ namespace NETCommon.DataAccessLayer
 
 		void System.Collections.IList.Remove(object value)
 		{
-			int index = dataObjects.IndexOf(value as T);
 			this.Remove(value as T);
-			FireRemove(index);
 		}
 
 		void System.Collections.IList.RemoveAt(int index)
 		{
 			this.RemoveAt(index);
-			FireRemove(index);
 		}
 
 		object System.Collections.IList.this[int index]
@@ -234,13 +235,12 @@ namespace NETCommon.DataAccessLayer
 
 		bool System.Collections.ICollection.IsSynchronized
 		{
-			// SyncRoot is null, so callers cannot lock on it.
-			get { return true; }
+			get { return false; }
 		}
 
 		object System.Collections.ICollection.SyncRoot
 		{
-			get { return null; }
+			get { return this; }
 		}
 
 		#endregion
@@ -270,8 +270,10 @@ namespace NETCommon.DataAccessLayer
 
 		public void AddRange(T[] items)
 		{
+			if (readOnly) throw new InvalidOperationException("The collection is read only");
 			dataObjects.AddRange(items);
-			FireAdd();
+			if (savedData != null) savedData.AddRange(items);
+			FireListChanged(ListChangedType.Reset, 0);
 		}
 
 		protected virtual void Sort(PropertyDescriptor propDesc, ListSortDirection direction)
@@ -325,7 +327,7 @@ namespace NETCommon.DataAccessLayer
 
 		public bool AllowNew
 		{
-			get { return true; }
+			get { return false; }
 		}
 
 		public bool AllowRemove
@@ -339,6 +341,7 @@ namespace NETCommon.DataAccessLayer
 			this.direction = direction;
 			isSorted = true;
 			this.Sort(property, direction);
+			FireListChanged(ListChangedType.Reset, 0);
 		}
 
 		public int Find(PropertyDescriptor property, object key)
@@ -470,15 +473,14 @@ namespace NETCommon.DataAccessLayer
 							TypeConverter cnv = TypeDescriptor.GetConverter(prop.PropertyType);
 							System.Collections.Comparer memberComparer = new System.Collections.Comparer(System.Globalization.CultureInfo.InvariantCulture);
 							int retVal = memberComparer.Compare(o, cnv.ConvertFromInvariantString(filterValue));
-							// Only the exact results -1, 0 and 1 are checked, so a comparer that
-							// returns other magnitudes drops the row.
+							// Only the sign of the result counts, whatever its magnitude.
 							if (retVal == 0 && c == '=')
 								newList.Add(dbo);
 							else
-								if (retVal == -1 && c == '<')
+								if (retVal < 0 && c == '<')
 									newList.Add(dbo);
 								else
-									if (retVal == 1 && c == '>')
+									if (retVal > 0 && c == '>')
 										newList.Add(dbo);
 						}
 					}
@@ -519,8 +521,8 @@ namespace NETCommon.DataAccessLayer
 				}
 				else
 				{
-					// The filtered list replaces the working list, so edits made while filtered
-					// apply to the view rather than to the saved data.
+					// The filtered list replaces the working list; edits made while filtered
+					// reach the saved data too, so clearing the filter keeps them.
 					dataObjects = FilterData(filter, savedData);
 				}
 				FireListChanged(ListChangedType.Reset, 0);
@@ -540,7 +542,7 @@ namespace NETCommon.DataAccessLayer
 		}
 		private void FireAdd()
 		{
-			// Reports the last position, so after AddRange it names only the final item added.
+			// Reports the last position, where Add puts the item.
 			FireListChanged(ListChangedType.ItemAdded, Count - 1);
 		}
 

@@ -165,8 +165,8 @@ namespace NETCommon.DataAccessLayer.Tasks
 					catch
 					{
 					}
-					// Any failure while reading the flag also reports not running.
-					return false;
+					// A failure while reading the flag is passed on, so Started does not run the task.
+					throw;
 				}
 				finally
 				{
@@ -187,6 +187,7 @@ namespace NETCommon.DataAccessLayer.Tasks
 				ec.BeginTransaction();
 				try
 				{
+					DateTime now = DateTime.Now;
 					if (running)
 					{
 						ec.ExecuteNonQuery("update TaskScheduler set IsRunning=@IsRunning where TaskID=@TaskID",
@@ -195,16 +196,17 @@ namespace NETCommon.DataAccessLayer.Tasks
 					}
 					else
 					{
-						lastRun = DateTime.Now;
 						ec.ExecuteNonQuery("update TaskScheduler set IsRunning=@IsRunning,LastRun=@LastRun where TaskID=@TaskID",
 												new string[] {"@IsRunning", "@LastRun", "@TaskID"},
-												new object[] {running, lastRun.Value, TaskID});
+												new object[] {running, now, TaskID});
 					}
 					ec.CommitTransaction();
+					if (!running) lastRun = now;
 				}
 				catch 
 				{
 					ec.RollbackTransaction();
+					throw;
 				}
 				finally
 				{
@@ -229,7 +231,7 @@ namespace NETCommon.DataAccessLayer.Tasks
         /// </summary>
 		public void Finished()
 		{
-			if (IsRunning() == false) throw new ArgumentNullException("The task was not started");
+			if (IsRunning() == false) throw new InvalidOperationException("The task was not started");
 			SetRunning(false);
 		}
 
