@@ -59,7 +59,7 @@ namespace Tests
 			{
 				Name = name, InputFolder = Dir(name + "-in"), OutputFolder = Dir(name + "-out"),
 				ErrorFolder = Dir(name + "-err"), ArchiveFolder = Dir(name + "-arc"),
-				Filter = "PNG", Subfolders = true, PostAction = action, AssemblyReferences = new string[0]
+				Filter = "PNG", Subfolders = true, PostAction = action
 			};
 			app.Folders.Add(f);
 			return f;
@@ -130,8 +130,10 @@ namespace Tests
 			string good = Png(f.InputFolder, "good.png");
 			string bad = Path.Combine(f.InputFolder, "bad.png");
 			File.WriteAllText(bad, "not an image");
+			string lost = Png(root, "lost.png");
+			app.Task.Queue.Enqueue(new NETCommon.FS.FSFile(root, lost, null));
 
-			Run(2);
+			Run(3);
 
 			Assert.True(File.Exists(Path.Combine(f.OutputFolder, "good.pdf")));
 			Assert.False(File.Exists(Path.Combine(f.OutputFolder, "bad.pdf")));
@@ -144,6 +146,8 @@ namespace Tests
 			Assert.Contains("Conversion started: " + bad, log);
 			Assert.Contains("Conversion succeeded", log);
 			Assert.Contains("Conversion failed", log);
+			Assert.Contains("Conversion started: " + lost, log);
+			Assert.Contains("Conversion failed. ", log);
 		}
 
 		[Fact]
@@ -157,10 +161,12 @@ namespace Tests
 			cmd.PostExecution.ProcessCommandLine = "-c \"echo %SRC_FILENAME% %DST_FILEPATH% %ERROR% > '" + cmdOut + "'\"";
 			Png(cmd.InputFolder, "a.png");
 
-			OfficeFolder bat = AddFolder("bat", PostActionType.Delete);
+			// A folder name that a command interpreter would split; the batch outlives its timeout.
+			OfficeFolder bat = AddFolder("b&w bat", PostActionType.Delete);
 			string batOut = Path.Combine(root, "bat.txt");
 			string template = Path.Combine(root, "template.sh");
-			File.WriteAllText(template, "#!/bin/sh\necho \"$1\" > '" + batOut + "'\n");
+			File.WriteAllText(template, "#!/bin/sh\nsleep 2\n[ -f \"$0\" ] && echo \"$1\" > '" + batOut + ".tmp' && mv '" + batOut + ".tmp' '" + batOut + "'\n");
+			bat.PostExecution.Timeout = 1;
 			Process.Start("chmod", "+x " + template).WaitForExit();
 			bat.PostExecution.PostExecutionType = PostExecutionType.PostExecutionCommand;
 			bat.PostExecution.BatchTemplatePath = template;
@@ -170,8 +176,11 @@ namespace Tests
 			Run(2);
 
 			Assert.Equal("a " + Path.Combine(cmd.OutputFolder, "a.pdf") + " No", File.ReadAllText(cmdOut).Trim());
-			Assert.Equal("bat-in", File.ReadAllText(batOut).Trim());
-			Assert.True(File.Exists(Path.Combine(bat.OutputFolder, "POST_bat.sh")));
+			Stopwatch w = Stopwatch.StartNew();
+			while (!File.Exists(batOut) && w.Elapsed.TotalSeconds < 10)
+				Thread.Sleep(100);
+			Assert.Equal("b&w bat-in", File.ReadAllText(batOut).Trim());
+			Assert.True(File.Exists(Path.Combine(bat.OutputFolder, "POST_b&w bat.sh")));
 		}
 
 		[Fact]

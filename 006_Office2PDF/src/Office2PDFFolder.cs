@@ -65,7 +65,7 @@ namespace Office2PDF
     private bool deleteSubfolder = false;
     private FolderScript scriptAfter = null;
     private FolderScript scriptBefore = null;
-    private string[] assemblies = null;
+    private string[] assemblies = new string[0];
     #endregion
 
     #region Properties
@@ -399,13 +399,15 @@ namespace Office2PDF
               message.Attachments.Add(new System.Net.Mail.Attachment(destinationFilePath));
             }
           }
-          System.Net.Mail.SmtpClient smtpClient = new System.Net.Mail.SmtpClient(this.SmtpSettings.Server, this.SmtpSettings.Port);
-          // Credentials are set only when both the user and the password are filled in; otherwise
-          // the client's default credentials are used.
-          if (!string.IsNullOrEmpty(this.SmtpSettings.User) && (!string.IsNullOrEmpty(this.SmtpSettings.Password)))
-            smtpClient.Credentials = new System.Net.NetworkCredential(this.SmtpSettings.User, this.SmtpSettings.Password);
+          using (System.Net.Mail.SmtpClient smtpClient = new System.Net.Mail.SmtpClient(this.SmtpSettings.Server, this.SmtpSettings.Port))
+          {
+            // Credentials are set only when both the user and the password are filled in;
+            // otherwise the client's default credentials are used.
+            if (!string.IsNullOrEmpty(this.SmtpSettings.User) && (!string.IsNullOrEmpty(this.SmtpSettings.Password)))
+              smtpClient.Credentials = new System.Net.NetworkCredential(this.SmtpSettings.User, this.SmtpSettings.Password);
 
-          smtpClient.Send(message);
+            smtpClient.Send(message);
+          }
         }
       }
       catch (Exception ex)

@@ -288,7 +288,7 @@ namespace Office2PDF
                     }
 
                     // Queued files are expected to carry their OfficeFolder in Tag; if it is
-                    // missing, folder is null and the file is dropped by the catch below.
+                    // missing, folder is null and the file fails with its error logged.
                     OfficeFolder folder = fi.Tag as OfficeFolder;
 
                     ScriptContext context = new ScriptContext();
@@ -328,6 +328,11 @@ namespace Office2PDF
                         GlobalProperties.Set("AutoOCRCurrentFolderName", folder.Name);
                         GlobalProperties.Set("AutoOCRCurrentFolderPath", folder.InputFolder);
                         ProcessFile(folder, fi.RootFolderPath, fi.FolderPath, fi.FilePath, context, log);
+                    }
+                    catch (Exception ex)
+                    {
+                        log.WriteLine("Conversion failed. " + Utils.GetExceptionMessage(ex));
+                        this.ErrorCount++;
                     }
                     finally
                     {

@@ -3,6 +3,7 @@ using System.IO;
 using System.Text;
 
 using System.Diagnostics;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Xml;
 
@@ -267,6 +268,8 @@ namespace Office2PDF
          // copy the prototype to the temp folder with the new name
          string tempFolder = Folders.GetTempFolder();
          string resultPath = Path.Combine(tempFolder,resultName);
+         // set when the batch outlives its timeout: its file must stay while it runs
+         bool stillRunning = false;
 
          try
          {
@@ -276,8 +279,16 @@ namespace Office2PDF
                return;
             }
 
-            string arguments = solver.Solve(this.BatchCommandLine);
-            arguments = arguments.Trim().Replace("\"\"","").Trim();
+            // Each argument is solved alone and quoted, so a value put in stays one argument and
+            // the command interpreter runs none of its characters; empty ones are left out.
+            string arguments = "";
+            foreach (Match arg in Regex.Matches(this.BatchCommandLine, "(?:\"[^\"]*\"|[^\\s\"])+"))
+            {
+               string value = solver.Solve(arg.Value.Replace("\"", ""));
+               if (value.Length > 0)
+                  arguments += " \"" + value + "\"";
+            }
+            arguments = arguments.Trim();
             try
             {
                using(Process p = new Process())
@@ -318,6 +329,8 @@ namespace Office2PDF
                            {
                            }
                         }
+                        else
+                           stillRunning = true;
                      }
                   }
                }
@@ -341,8 +354,9 @@ namespace Office2PDF
                }
             }
 
-            // delete the temporary batch file
-            FileName.SafeDeleteFile(resultPath);
+            // delete the temporary batch file, unless the batch still runs from it
+            if (!stillRunning)
+               FileName.SafeDeleteFile(resultPath);
          }
       }
       #endregion

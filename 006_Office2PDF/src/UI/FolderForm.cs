@@ -42,8 +42,6 @@ namespace Office2PDF.UI
 			this.original = this.Folder = folder;
 			if (folder != null)
 				work.FromXml(folder.ToXml(ConformanceLevel.Document, true));
-			else
-				work.AssemblyReferences = new string[0];
 
 			InitializeComponent();
 			LoadFrom(work);

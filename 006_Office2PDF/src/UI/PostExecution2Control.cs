@@ -69,12 +69,14 @@ namespace Office2PDF.UI
 			if (string.IsNullOrEmpty(s) || !FileName.SafeFileExists(s))
 				return;
 
-			BatchEditorForm frm = new BatchEditorForm(File.ReadAllLines(s));
-			if (frm.ShowDialog() != DialogResult.OK)
-				return;
+			using (BatchEditorForm frm = new BatchEditorForm(File.ReadAllLines(s)))
+			{
+				if (frm.ShowDialog() != DialogResult.OK)
+					return;
 
-			// Overwrites the template in place as soon as the editor returns OK.
-			File.WriteAllLines(s, frm.Result);
+				// Overwrites the template in place as soon as the editor returns OK.
+				File.WriteAllLines(s, frm.Result);
+			}
 			}
 		}
 	}
