@@ -425,7 +425,8 @@ namespace OCR.Engines.FR
 				loader = new FREngine8Loader();
 				if (loader.Engine == null)
 				{
-					return new OCREngineException(OCREngineError.InitFailed);
+					// Thrown so that the catch below disposes and clears the loader.
+					throw new OCREngineException(OCREngineError.InitFailed);
 				}
 				return null;
 			}
@@ -725,6 +726,7 @@ namespace OCR.Engines.FR
 						else if (ext == "XML")
 						{
 							formatEnum = FREngine.FileExportFormatEnum.FEF_XML;
+							exportParams = CreateXmlExportParams();
 						}
 						else
 							formatEnum = FREngine.FileExportFormatEnum.FEF_PDF;
@@ -1071,7 +1073,9 @@ namespace OCR.Engines.FR
 
 				if (pl == null)
 					throw new OCREngineException(OCREngineError.RecogFailed);
-				return pl.Text;
+				string text = pl.Text;
+				ReleaseCom(pl, false);
+				return text;
 			}
 			catch (OCREngineException err)
 			{

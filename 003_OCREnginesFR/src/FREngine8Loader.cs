@@ -104,8 +104,8 @@ namespace OCR.Engines.FR
         
         /// <summary>
         /// Library handles keyed by managed thread id; each thread loads the library once and
-        /// reuses that handle afterwards. Handles are never freed here. The dictionary is not
-        /// locked, so concurrent first calls from different threads share it unguarded.
+        /// reuses that handle afterwards. Handles are never freed here. The dictionary is locked
+        /// while it is read or filled, since threads share it.
         /// </summary>
         private static Dictionary<int, IntPtr> frDlls = new Dictionary<int, IntPtr>();
 
@@ -123,6 +123,7 @@ namespace OCR.Engines.FR
                 GetEngineObject1 getEngineObject = null;
 
                 int managedThreadId = Thread.CurrentThread.ManagedThreadId;
+                lock (frDlls)
                 if (!frDlls.ContainsKey(managedThreadId))
                 {
                     // Altered search path makes the library's own folder the base for resolving

@@ -142,8 +142,9 @@ namespace OCR.Engines.FR
 		{
 			FRSettings t = new FRSettings();
 			t.FromXml(this.ToXml(ConformanceLevel.Document, false));
-			OCR.Engines.FR.FRESettingsFrm frm = new OCR.Engines.FR.FRESettingsFrm(t);
-			DialogResult dr = frm.ShowDialog(parent);
+			DialogResult dr;
+			using (OCR.Engines.FR.FRESettingsFrm frm = new OCR.Engines.FR.FRESettingsFrm(t))
+				dr = frm.ShowDialog(parent);
 
 			if (dr == DialogResult.OK)
 				this.FromXml(t.ToXml(ConformanceLevel.Document, false));
