@@ -213,15 +213,16 @@ namespace Tests
             PdfConverterEngineManager manager = NewManager();
             manager.Engines.Add(new TestEngine());
             manager.FromXml("<PdfConverterEngineManager><Associations><Assoc><Format>abc</Format><Engine>Test</Engine><Enabled>True</Enabled>"
-                + "<EngineSettings><Dpi>300</Dpi></EngineSettings></Assoc></Associations><Popups><Popup><Caption>Replace?</Caption></Popup></Popups></PdfConverterEngineManager>");
+                + "<EngineSettings><Dpi>300</Dpi></EngineSettings></Assoc><Assoc><Format>old</Format><Engine>Gone</Engine><Enabled>True</Enabled></Assoc></Associations><Popups><Popup><Caption>Replace?</Caption></Popup></Popups></PdfConverterEngineManager>");
             string xml = manager.ToXml(true);
 
             PdfConverterEngineManager loaded = NewManager();
             TestEngine engine2 = new TestEngine();
             loaded.Engines.Add(engine2);
             loaded.FromXml(xml);
-            Assert.Single(loaded.Associations);
+            Assert.Equal(2, loaded.Associations.Count);
             Assert.Same(engine2, loaded.FindAssoc(Path.Combine(dir, "x.ABC"), true));
+            Assert.Equal("old - Gone", loaded.Associations["old"].ToString());
             Assert.Equal(300, engine2.Settings.GetProperty("Dpi"));
             Assert.Equal("Replace?", loaded.PopupConfirmer.Popups[0].Caption);
             Assert.Equal(xml, loaded.ToXml(true));

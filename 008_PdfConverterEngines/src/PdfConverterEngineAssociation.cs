@@ -68,9 +68,9 @@ namespace PdfConverter.Engines
 			string val = Format;
 			if (EngineManager != null)
 			{
-				// This throws if Engine names no registered engine.
-				val += " - " + EngineManager.Engines[Engine].Name;
-				val += "(" + EngineManager.Engines[Engine].Description + ")";
+				// An engine that is not registered is shown by its name alone.
+				IPdfConverterEngine engine = EngineManager.Engines[Engine];
+				val += " - " + (engine == null ? Engine : engine.Name + "(" + engine.Description + ")");
 			}
 			return val;
 		}
@@ -81,9 +81,10 @@ namespace PdfConverter.Engines
 		{
 			try
 			{
-				// A format read from XML is not lower-cased. A missing element or an unparsable
-				// Enabled stops reading silently, and the remaining fields keep their defaults.
-				Format = el["Format"].InnerText;
+				// A format read from XML is lower-cased, as the constructors do. A missing element
+				// or an unparsable Enabled stops reading silently, and the remaining fields keep
+				// their defaults.
+				Format = el["Format"].InnerText.ToLower();
 				Engine = el["Engine"].InnerText;
 				Enabled = bool.Parse(el["Enabled"].InnerText);
 

@@ -140,11 +140,12 @@ namespace PdfConverter.Engines
             // checked as a full document.
             settings.ConformanceLevel = ConformanceLevel.Document;
 
-            XmlWriter writer = XmlWriter.Create(filePath, settings);
-            WriteToXml(writer, true);
+            using (XmlWriter writer = XmlWriter.Create(filePath, settings))
+            {
+                WriteToXml(writer, true);
 
-            writer.Flush();
-            writer.Close();
+                writer.Flush();
+            }
         }
 
         public string ToXml()

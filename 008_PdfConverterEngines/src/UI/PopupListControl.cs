@@ -130,10 +130,12 @@ namespace PdfConverter.Engines.UI
 		private void btnAdd_Click(object sender, EventArgs e)
 		{
 
-			PopupForm popupForm = new PopupForm(null);
-			// A cancelled dialog adds nothing.
-			if (popupForm.ShowDialog() != DialogResult.OK) return;
-			bndPopups.Add(popupForm.Popup);
+			using (PopupForm popupForm = new PopupForm(null))
+			{
+				// A cancelled dialog adds nothing.
+				if (popupForm.ShowDialog() != DialogResult.OK) return;
+				bndPopups.Add(popupForm.Popup);
+			}
 
 		}
 
@@ -156,8 +158,8 @@ namespace PdfConverter.Engines.UI
 				if (e.RowIndex < 0 || e.RowIndex >= gridPopups.Rows.Count) return;
 				Popup popup = gridPopups.Rows[e.RowIndex].DataBoundItem as Popup;
 				if (popup == null) return;
-				PopupForm popupForm = new PopupForm(popup);
-				if (popupForm.ShowDialog() != DialogResult.OK) return;
+				using (PopupForm popupForm = new PopupForm(popup))
+					if (popupForm.ShowDialog() != DialogResult.OK) return;
 				// The dialog edits the bound Popup in place, and ResetCurrentItem makes the grid
 				// redraw the changed caption.
 				bndPopups.ResetCurrentItem();
