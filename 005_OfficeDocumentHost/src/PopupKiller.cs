@@ -19,7 +19,8 @@ namespace Office.DocumentHost
             {
                 IntPtr hwnd = Win32WindowHelper.GetCurrentPopup(ownerHandle);
 
-                if (hwnd != IntPtr.Zero)
+                // With no popup open the owner window itself comes back, and is left alone.
+                if (hwnd != IntPtr.Zero && hwnd != ownerHandle)
                 {
                     try
                     {

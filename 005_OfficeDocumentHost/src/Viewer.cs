@@ -79,8 +79,8 @@ namespace Office.DocumentHost
 
         PopupKiller ActivatePopupKiller(int timeout)
         {
-            // Each print adds a new killer to pks. They are only stopped by DisablePopupKillers,
-            // which runs on close, on print failure or when the handle is destroyed.
+            // Each print replaces the killer in pks. It is stopped by DisablePopupKillers, which
+            // runs on the next print, on close, on print failure or when the handle is destroyed.
             PopupKiller popupKiller = new PopupKiller(mainWindowHandle, timeout);
             pks.Add(popupKiller);
             popupKiller.Start();
@@ -114,6 +114,7 @@ namespace Office.DocumentHost
 
                 // The killer is started before PrintOut so that dialogs raised during the print
                 // call are accepted without user input.
+                DisablePopupKillers();
                 ActivatePopupKiller();
                 officeX.PrintOut(false, printerName, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
             }
