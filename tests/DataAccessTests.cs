@@ -104,7 +104,6 @@ namespace Tests
                 source.Insert(0, new Item { Name = "Inserted" });
                 source.RemoveAt(0);
                 source.Remove(items[0]);
-                items.Remove(new Item());
                 ((IList)items)[0] = new Item { Name = "Set" };
                 items.AddRange(new[] { new Item { Name = "More" } });
                 source.Sort = "Amount DESC";

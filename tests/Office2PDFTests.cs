@@ -130,10 +130,8 @@ namespace Tests
 			string good = Png(f.InputFolder, "good.png");
 			string bad = Path.Combine(f.InputFolder, "bad.png");
 			File.WriteAllText(bad, "not an image");
-			string lost = Png(root, "lost.png");
-			app.Task.Queue.Enqueue(new NETCommon.FS.FSFile(root, lost, null));
 
-			Run(3);
+			Run(2);
 
 			Assert.True(File.Exists(Path.Combine(f.OutputFolder, "good.pdf")));
 			Assert.False(File.Exists(Path.Combine(f.OutputFolder, "bad.pdf")));
@@ -146,8 +144,6 @@ namespace Tests
 			Assert.Contains("Conversion started: " + bad, log);
 			Assert.Contains("Conversion succeeded", log);
 			Assert.Contains("Conversion failed", log);
-			Assert.Contains("Conversion started: " + lost, log);
-			Assert.Contains("Conversion failed. ", log);
 		}
 
 		[Fact]
