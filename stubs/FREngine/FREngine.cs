@@ -1,5 +1,5 @@
 // Stand-in for the COM interop of the ABBYY FineReader Engine 8 (FREngine.dll), which can't be
-// had here: only the types and members that 003_OCREnginesFR uses, with nothing behind them. The
+// had here: only the types and members that OCR.Engines.FR uses, with nothing behind them. The
 // engine object comes from the engine DLL's GetEngineObject export, which FREngine8Loader does
 // not find here, so no object of these types is ever created.
 namespace FREngine
