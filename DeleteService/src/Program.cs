@@ -18,13 +18,13 @@ namespace DeleteService
                 string arg = args[i].Trim();
                 // Surrounding quotes are stripped and the result trimmed again, so an argument
                 // like " \"MySvc\" " becomes MySvc.
-                string ArgMod = arg.Trim("\"".ToCharArray()).Trim();
+                string serviceName = arg.Trim("\"".ToCharArray()).Trim();
                 try
                 {
                     using (SCM scm = new SCM())
                     {
-                        scm.StopService(ArgMod);
-                        scm.DeleteService(ArgMod);
+                        scm.StopService(serviceName);
+                        scm.DeleteService(serviceName);
                     }
                 }
                 catch
