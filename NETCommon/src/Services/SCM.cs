@@ -93,14 +93,14 @@ namespace NETCommon.Services
         /// <summary>
         ///   All possible access rights for the SCM.
         /// </summary>
-        public const uint SC_MANAGER_ALL_ACCESS = 983103;
+        public const uint SC_MANAGER_ALL_ACCESS = 0xF003F;
 
         // -------------------------------------------- Service Access/Info Flags
 
         /// <summary>
         ///   All possible access rights for a service.
         /// </summary>
-        public const uint SERVICE_ALL_ACCESS = 983551;
+        public const uint SERVICE_ALL_ACCESS = 0xF01FF;
 
         /// <summary>
         ///   Don't change the service's severity for startup failure.
