@@ -19,7 +19,7 @@ namespace OCR.Engines.Belnolio
 		/// <summary>
 		/// Matched by index with langNames, so both arrays must keep the same length and order.
 		/// </summary>
-		private static readonly string[] langs = new string[] { 
+		private static readonly string[] langCodes = new string[] { 
 																  "en",
 																  "de",
 																  "fr",
@@ -465,7 +465,7 @@ namespace OCR.Engines.Belnolio
 			{
 				if(this.lang.ToLower() == langNames[i].ToLower())
 				{
-					langCode = langs[i];
+					langCode = langCodes[i];
 					break;
 				}
 			}
