@@ -9,7 +9,7 @@ namespace Office.DocumentHost
         #region Fields
         private string filePath = "";
         private IntPtr mainWindowHandle = IntPtr.Zero;
-        private List<PopupKiller> pks = new List<PopupKiller>();
+        private List<PopupKiller> popupKillers = new List<PopupKiller>();
         #endregion
 
         #region Constructors
@@ -79,10 +79,11 @@ namespace Office.DocumentHost
 
         PopupKiller ActivatePopupKiller(int timeout)
         {
-            // Each print replaces the killer in pks. It is stopped by DisablePopupKillers, which
-            // runs on the next print, on close, on print failure or when the handle is destroyed.
+            // Each print replaces the killer in popupKillers. It is stopped by DisablePopupKillers,
+            // which runs on the next print, on close, on print failure or when the handle is
+            // destroyed.
             PopupKiller popupKiller = new PopupKiller(mainWindowHandle, timeout);
-            pks.Add(popupKiller);
+            popupKillers.Add(popupKiller);
             popupKiller.Start();
             return popupKiller;
         }
@@ -94,11 +95,11 @@ namespace Office.DocumentHost
 
         void DisablePopupKillers()
         {
-            foreach (PopupKiller pk in pks)
+            foreach (PopupKiller popupKiller in popupKillers)
             {
-                pk.Dispose();
+                popupKiller.Dispose();
             }
-            pks.Clear();
+            popupKillers.Clear();
         }
 
         public void PrintDocument(string printerName)
