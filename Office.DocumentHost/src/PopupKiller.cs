@@ -11,7 +11,7 @@ namespace Office.DocumentHost
     {
         bool started = false;
         int timeout = 0;
-        bool timedOut = false;
+        bool hasTimeout = false;
 
         void PopupKillerHandler(object data)
         {
@@ -38,7 +38,7 @@ namespace Office.DocumentHost
 
                 // A positive timeout counts down by the 10 ms sleep per pass and then stops the
                 // loop. With zero or a negative timeout the loop runs until stopped.
-                if (timedOut)
+                if (hasTimeout)
                 {
                     timeout -= 10;
 
@@ -60,7 +60,7 @@ namespace Office.DocumentHost
             // A timeout of zero or less leaves the killer without a deadline.
             if (timeout > 0)
             {
-                timedOut = true;
+                hasTimeout = true;
                 this.timeout = timeout;
             }
         }
@@ -82,7 +82,7 @@ namespace Office.DocumentHost
             if (timeout > 0)
             {
                 this.timeout = timeout;
-                timedOut = true;
+                hasTimeout = true;
             }
 
             started = true;
