@@ -50,13 +50,13 @@ namespace Office2PDF.UI
                         // every pass.
                         try
                         {
-                            Office2PDFObject app = form.Application.GetRemoteObject();
-                            if (app != null)
+                            Office2PDFObject remote = form.Application.GetRemoteObject();
+                            if (remote != null)
                             {
                                 // The four fields are written from this polling thread and read
                                 // from other threads without locking, so a reader can see counts
                                 // from different polls.
-                                app.GetStatistics(out totalFilesInQueue, out processedFiles, out errors,
+                                remote.GetStatistics(out totalFilesInQueue, out processedFiles, out errors,
                                     out currentFile);
                             }
                         }
