@@ -134,7 +134,7 @@ namespace Office2PDF.UI
         public void Start()
         {
             /* Start the service asynchronously. */
-            AsyncOp stop = new AsyncOp(delegate( object data )
+            AsyncOp start = new AsyncOp(delegate( object data )
             {
                 using (ServiceController svcCtrl = new ServiceController(SvcController.ServiceName))
                 {
