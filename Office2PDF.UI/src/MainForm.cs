@@ -192,8 +192,7 @@ namespace Office2PDF.UI {
             // Statistics events from the service controller may arrive on another thread, so the
             // update is marshalled onto the UI thread.
             if (this.InvokeRequired) {
-                ProcessStatisticsSyncDelegate sync = new ProcessStatisticsSyncDelegate(ProcessStatisticsSync);
-                this.Invoke(sync);
+                this.Invoke(new ProcessStatisticsSyncDelegate(ProcessStatisticsSync));
             }
             else {
                 ProcessStatisticsSync();
