@@ -12,8 +12,8 @@ namespace PdfConverter.Engines
     public class PdfConverterEngineAssociationCollection : System.Collections.CollectionBase
     {
         // the EngineManager for witch this collection has been created
-        PdfConverterEngineManager am;
-        internal PdfConverterEngineManager EngineManager { get { return am; } private set { am = value; } }
+        PdfConverterEngineManager engineManager;
+        internal PdfConverterEngineManager EngineManager { get { return engineManager; } private set { engineManager = value; } }
 
         internal PdfConverterEngineAssociationCollection(PdfConverterEngineManager engineManager)
         {
