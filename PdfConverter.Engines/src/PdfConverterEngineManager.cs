@@ -60,31 +60,31 @@ namespace PdfConverter.Engines
 			{
 				// The engine is returned so the caller can read its ConversionErrors. When no
 				// association exists it is null, and ConvertToPdf throws.
-				IPdfConverterEngine ret = FindAssoc(sourceFilePath, true);
-				EventWaitHandle flag = ConvertToPdf(sourceFilePath, destinationFilePath, parentEngine);
+				IPdfConverterEngine engine = FindAssoc(sourceFilePath, true);
+				EventWaitHandle done = ConvertToPdf(sourceFilePath, destinationFilePath, parentEngine);
 
 				try
 				{
 					// The loop polls every 10 ms and pumps messages, so the UI thread keeps
 					// responding while the engine runs.
-					while (!flag.WaitOne(10, true))
+					while (!done.WaitOne(10, true))
 					{
 						NETCommon.UI.MQ.PeekMessage();
 					}
-					return ret;
+					return engine;
 				}
 				catch (Exception ex)
 				{
 					// Exceptions raised while waiting are recorded on the engine instead of being
 					// rethrown.
-					if (ret != null) ret.ConversionErrors.Add(new ConversionError("Operation timeout", ex));
-					return ret;
+					if (engine != null) engine.ConversionErrors.Add(new ConversionError("Operation timeout", ex));
+					return engine;
 				}
 				finally
 				{
-					if (flag != null)
+					if (done != null)
 					{
-						flag.Close();
+						done.Close();
 					}
 				}
 			}
