@@ -414,9 +414,9 @@ namespace PdfConverter.Engines
 							if (!PdfNETHelper.IsPdfA(pdfaConv))
 							{
 								string err = "";
-								foreach (PdfNET.Pdfa.PdfAException ee in pdfaConv.Errors)
+								foreach (PdfNET.Pdfa.PdfAException pae in pdfaConv.Errors)
 								{
-									if (!ee.Warning && !ee.Corrected) err += ee.Message + "\r\n";
+									if (!pae.Warning && !pae.Corrected) err += pae.Message + "\r\n";
 								}
 								engine.ConversionErrors.Add(new ConversionError("PDF/A conversion failed\r\n" + err));
 							}
@@ -424,9 +424,9 @@ namespace PdfConverter.Engines
 						}
 					}
 
-					catch (Exception exx)
+					catch (Exception ex)
 					{
-						engine.ConversionErrors.Add(new ConversionError("PDF/A conversion failed", exx));
+						engine.ConversionErrors.Add(new ConversionError("PDF/A conversion failed", ex));
 					}
 				}
 
