@@ -436,7 +436,7 @@ namespace PdfConverter.Engines
 					{
 						
 						PdfNET.Metadata met = new PdfNET.Metadata();
-						PdfExportSettings.ConfiguerPdfNETMeta(met);
+						PdfExportSettings.ConfigurePdfNETMeta(met);
 
 						if (additionalParameters != null && additionalParameters.Length > 0 && additionalParameters[0].GetType() == typeof(SolveVariablesDelegate))
 						{

@@ -128,7 +128,7 @@ namespace PdfConverter.Engines
             }
         }
 
-        internal void ConfiguerPdfNETMeta(PdfNET.Metadata meta)
+        internal void ConfigurePdfNETMeta(PdfNET.Metadata meta)
         {
             meta.Title = Title;
             meta.Subject = Subject;
@@ -142,7 +142,7 @@ namespace PdfConverter.Engines
         /// </summary>
         internal void ConfigurePdfNET(PdfNET.PdfExportSettings pex, bool image2pdf)
         {
-            ConfiguerPdfNETMeta(pex.Metadata);
+            ConfigurePdfNETMeta(pex.Metadata);
             pex.KeepOriginalMetadata = false;
 
             // PDFA overrides Version. PDF/A-2b is used unless this is an image conversion with
