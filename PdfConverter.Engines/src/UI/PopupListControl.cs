@@ -21,7 +21,7 @@ namespace PdfConverter.Engines.UI
 			InitializeComponent();
 			// Remove is enabled only while the binding source has a current item, so it starts
 			// disabled until a row is selected.
-			gridPopups.SelectionChanged += delegate(object e, EventArgs s)
+			gridPopups.SelectionChanged += delegate(object sender, EventArgs e)
 			{
 				this.btnRemove.Enabled = (this.bndPopups.Current != null);
 			};
