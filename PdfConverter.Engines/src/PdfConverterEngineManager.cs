@@ -393,7 +393,7 @@ namespace PdfConverter.Engines
 							{
 								try
 								{
-									SolvePex(pdfaConv.PdfExportSettings.Metadata, (SolveVariablesDelegate)additionalParameters[0]);
+									SolveMetadata(pdfaConv.PdfExportSettings.Metadata, (SolveVariablesDelegate)additionalParameters[0]);
 								}
 								catch { }
 							}
@@ -403,7 +403,7 @@ namespace PdfConverter.Engines
 								{
 									try
 									{
-										SolvePex(pdfaConv.PdfExportSettings.Metadata, VariableSolver);
+										SolveMetadata(pdfaConv.PdfExportSettings.Metadata, VariableSolver);
 									}
 									catch { }
 								}
@@ -442,7 +442,7 @@ namespace PdfConverter.Engines
 						{
 							try
 							{
-								SolvePex(met, (SolveVariablesDelegate)additionalParameters[0]);
+								SolveMetadata(met, (SolveVariablesDelegate)additionalParameters[0]);
 							}
 							catch { }
 						}
@@ -452,7 +452,7 @@ namespace PdfConverter.Engines
 							{
 								try
 								{
-									SolvePex(met, VariableSolver);
+									SolveMetadata(met, VariableSolver);
 								}
 								catch { }
 							}
@@ -497,7 +497,7 @@ namespace PdfConverter.Engines
 							{
 								try
 								{
-									SolvePex(doc.PdfExportSettings.Metadata, (SolveVariablesDelegate)additionalParameters[0]);
+									SolveMetadata(doc.PdfExportSettings.Metadata, (SolveVariablesDelegate)additionalParameters[0]);
 								}
 								catch { }
 							}
@@ -507,7 +507,7 @@ namespace PdfConverter.Engines
 								{
 									try
 									{
-										SolvePex(doc.PdfExportSettings.Metadata, VariableSolver);
+										SolveMetadata(doc.PdfExportSettings.Metadata, VariableSolver);
 									}
 									catch { }
 								}
@@ -547,12 +547,12 @@ namespace PdfConverter.Engines
 		/// <summary>
 		/// Only the title, subject, author and keywords are substituted.
 		/// </summary>
-		internal void SolvePex(PdfNET.Metadata metadata, SolveVariablesDelegate del)
+		internal void SolveMetadata(PdfNET.Metadata metadata, SolveVariablesDelegate solver)
 		{
-			metadata.Title = del(metadata.Title);
-			metadata.Subject = del(metadata.Subject);
-			metadata.Author = del(metadata.Author);
-			metadata.Keywords = del(metadata.Keywords);
+			metadata.Title = solver(metadata.Title);
+			metadata.Subject = solver(metadata.Subject);
+			metadata.Author = solver(metadata.Author);
+			metadata.Keywords = solver(metadata.Keywords);
 		}
 
 		SolveVariablesDelegate variableSolver;

@@ -20,7 +20,7 @@ namespace PdfConverter.Engines.Image2Pdf
 			{
 				EngineManager.ConfigurePdfNET(conv.PdfExportSettings, true);
 				if (EngineManager.VariableSolver != null)
-					EngineManager.SolvePex(conv.PdfExportSettings.Metadata, EngineManager.VariableSolver);
+					EngineManager.SolveMetadata(conv.PdfExportSettings.Metadata, EngineManager.VariableSolver);
 				conv.Convert(sourceFilePath, destinationFilePath);
 			}
 			if (!EngineManager.StampIfNeed(destinationFilePath, EngineManager.PdfExportSettings.PDFA))
