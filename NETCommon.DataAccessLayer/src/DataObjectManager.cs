@@ -67,20 +67,20 @@ namespace NETCommon.DataAccessLayer
 			// Insert, Update, Delete and Select share one step: a parameter name without "@" gets
 			// it added, and a null or empty parameter list passes no parameters.
 			string command = GetCommand(DbOperation.Insert);
-			DbParam[] prareters = GetParameters(DbOperation.Insert, dataObject);
+			DbParam[] parameters = GetParameters(DbOperation.Insert, dataObject);
 			CommandType commandType = GetCommandType(DbOperation.Insert);
 			string[] parameterNames = null;
 			object[] parameterValues = null;
-			if (prareters != null && prareters.Length > 0)
+			if (parameters != null && parameters.Length > 0)
 			{
-				parameterNames = new string[prareters.Length];
-				parameterValues = new object[prareters.Length];
-				for (int i = 0; i < prareters.Length; i++)
+				parameterNames = new string[parameters.Length];
+				parameterValues = new object[parameters.Length];
+				for (int i = 0; i < parameters.Length; i++)
 				{
-					string name = prareters[i].Name;
+					string name = parameters[i].Name;
 					if (!name.StartsWith("@")) name = "@" + name;
 					parameterNames[i] = name;
-					parameterValues[i] = prareters[i].Value;
+					parameterValues[i] = parameters[i].Value;
 				}
 			}
 
@@ -98,20 +98,20 @@ namespace NETCommon.DataAccessLayer
 		public virtual int Update(T dataObject)
 		{
 			string command = GetCommand(DbOperation.Update);
-			DbParam[] prareters = GetParameters(DbOperation.Update, dataObject);
+			DbParam[] parameters = GetParameters(DbOperation.Update, dataObject);
 			CommandType commandType = GetCommandType(DbOperation.Update);
 			string[] parameterNames = null;
 			object[] parameterValues = null;
-			if (prareters != null && prareters.Length > 0)
+			if (parameters != null && parameters.Length > 0)
 			{
-				parameterNames = new string[prareters.Length];
-				parameterValues = new object[prareters.Length];
-				for (int i = 0; i < prareters.Length; i++)
+				parameterNames = new string[parameters.Length];
+				parameterValues = new object[parameters.Length];
+				for (int i = 0; i < parameters.Length; i++)
 				{
-					string name = prareters[i].Name;
+					string name = parameters[i].Name;
 					if (!name.StartsWith("@")) name = "@" + name;
 					parameterNames[i] = name;
-					parameterValues[i] = prareters[i].Value;
+					parameterValues[i] = parameters[i].Value;
 				}
 			}
 
@@ -129,20 +129,20 @@ namespace NETCommon.DataAccessLayer
 		public virtual int Delete(T dataObject)
 		{
 			string command = GetCommand(DbOperation.Delete);
-			DbParam[] prareters = GetParameters(DbOperation.Delete, dataObject);
+			DbParam[] parameters = GetParameters(DbOperation.Delete, dataObject);
 			CommandType commandType = GetCommandType(DbOperation.Delete);
 			string[] parameterNames = null;
 			object[] parameterValues = null;
-			if (prareters != null && prareters.Length > 0)
+			if (parameters != null && parameters.Length > 0)
 			{
-				parameterNames = new string[prareters.Length];
-				parameterValues = new object[prareters.Length];
-				for (int i = 0; i < prareters.Length; i++)
+				parameterNames = new string[parameters.Length];
+				parameterValues = new object[parameters.Length];
+				for (int i = 0; i < parameters.Length; i++)
 				{
-					string name = prareters[i].Name;
+					string name = parameters[i].Name;
 					if (!name.StartsWith("@")) name = "@" + name;
 					parameterNames[i] = name;
-					parameterValues[i] = prareters[i].Value;
+					parameterValues[i] = parameters[i].Value;
 				}
 			}
 
@@ -159,20 +159,20 @@ namespace NETCommon.DataAccessLayer
 		public virtual T[] Select()
 		{
 			string command = GetCommand(DbOperation.Select);
-			DbParam[] prareters = GetParameters(DbOperation.Select, null);
+			DbParam[] parameters = GetParameters(DbOperation.Select, null);
 			CommandType commandType = GetCommandType(DbOperation.Select);
 			string[] parameterNames = null;
 			object[] parameterValues = null;
-			if (prareters != null && prareters.Length > 0)
+			if (parameters != null && parameters.Length > 0)
 			{
-				parameterNames = new string[prareters.Length];
-				parameterValues = new object[prareters.Length];
-				for (int i = 0; i < prareters.Length; i++)
+				parameterNames = new string[parameters.Length];
+				parameterValues = new object[parameters.Length];
+				for (int i = 0; i < parameters.Length; i++)
 				{
-					string name = prareters[i].Name;
+					string name = parameters[i].Name;
 					if (!name.StartsWith("@")) name = "@" + name;
 					parameterNames[i] = name;
-					parameterValues[i] = prareters[i].Value;
+					parameterValues[i] = parameters[i].Value;
 				}
 			}
 
