@@ -371,7 +371,7 @@ namespace NETCommon.DataAccessLayer
             using (DbExecuteCommand dec = this.CreateDbExecute())
 			{
 				// Execute
-				dec.ExecuteNonQuery(sql, (string[])null, (object[])null);
+				dec.ExecuteNonQuery(sql, null, null);
 			}
 		}
 

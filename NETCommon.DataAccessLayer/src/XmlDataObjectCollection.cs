@@ -60,7 +60,7 @@ namespace NETCommon.DataAccessLayer
 
 		public System.Collections.IList GetList()
 		{
-			return (System.Collections.IList)this;
+			return this;
 		}
 
 		#endregion
@@ -212,7 +212,7 @@ namespace NETCommon.DataAccessLayer
 			get
 			{
 				// The returned item is the one at this position in the currently filtered view.
-				return (T)this[index];
+				return this[index];
 			}
 			set
 			{
