@@ -364,7 +364,7 @@ namespace NETCommon.DataAccessLayer
 		{
 			// SQL Server specific syntax
 			string sql = string.Format("alter table {0} add {1} {2} not null default {3}",
-				tableName, columnName, columnType, defaultValue); ;
+				tableName, columnName, columnType, defaultValue);
 
             // Every part is placed into the SQL text as it is, so defaultValue must already be a
             // valid SQL literal, such as a quoted string.
