@@ -25,20 +25,17 @@ namespace NETCommon.DataAccessLayer
 
         private DbConnection CreateSqlServer()
         {
-            SqlConnection con = new SqlConnection(connection.ConnectionString);
-            return con;
+            return new SqlConnection(connection.ConnectionString);
         }
 
         private DbConnection CreateSqlServerCompact()
         {
-            SqlCeConnection con = new SqlCeConnection(connection.ConnectionString);
-            return con;
+            return new SqlCeConnection(connection.ConnectionString);
         }
 
         private DbConnection CreateOracle()
         {
-            OracleConnection con = new OracleConnection(connection.ConnectionString);
-            return con;
+            return new OracleConnection(connection.ConnectionString);
         }
 
         /// <summary>
@@ -70,9 +67,7 @@ namespace NETCommon.DataAccessLayer
         /// </summary>
         public DbExecuteCommand CreateDbExecuteCommand()
         {
-            DbConnection connection = GetConnection(true);
-            
-            return new DbExecuteCommand(connection);
+            return new DbExecuteCommand(GetConnection(true));
         }
 
         /// <summary>
