@@ -84,8 +84,7 @@ namespace NETCommon.DataAccessLayer
                         paramName = ":par" + paramName;
                         cmd.CommandText = cmd.CommandText.Replace(paramNames[i], paramName);
                         string name = paramName.TrimStart(new char[] { ':' });
-                        OracleParameter op = new OracleParameter(name, paramValues[i] == null ? DBNull.Value : paramValues[i]);
-                        p = op;
+                        p = new OracleParameter(name, paramValues[i] == null ? DBNull.Value : paramValues[i]);
                     }
                     else
                     {
@@ -121,18 +120,15 @@ namespace NETCommon.DataAccessLayer
 
             try
             {
-                DbReader result = new DbReader(command.ExecuteReader(commandBehavior));
-
-                return result;
+                return new DbReader(command.ExecuteReader(commandBehavior));
             }
             catch (SqlException e) when (e.Number == DeadlockError)
             {
                 Thread.Sleep(DeadlockResubmitAfter);
                 //Try Resubmit the command
                 command = PrepareCommand(commandText, commandType, paramNames, paramValues);
-                DbReader result = new DbReader(command.ExecuteReader(commandBehavior));
 
-                return result;
+                return new DbReader(command.ExecuteReader(commandBehavior));
             }
         }
 
