@@ -198,7 +198,7 @@ namespace NETCommon.DataAccessLayer
         public void ExecuteBatch(string commandText)
         {
 
-            List<string> command = new List<string>();
+            List<string> commands = new List<string>();
 
             using (StringReader r = new StringReader(commandText))
             {
@@ -213,7 +213,7 @@ namespace NETCommon.DataAccessLayer
                     if (line.ToLower() == "go")
                     {
                         if (!string.IsNullOrEmpty(sqlcmd))
-                            command.Add(sqlcmd);
+                            commands.Add(sqlcmd);
                         sqlcmd = "";
                     }
                     else
@@ -221,10 +221,10 @@ namespace NETCommon.DataAccessLayer
                 }
 
                 if (!string.IsNullOrEmpty(sqlcmd))
-                    command.Add(sqlcmd);
+                    commands.Add(sqlcmd);
             }
 
-            foreach (string c in command)
+            foreach (string c in commands)
             {
                 ExecuteNonQuery(c, null, null);
             }
