@@ -31,7 +31,7 @@ namespace NETCommon.DataAccessLayer
 			// The combo box holds DataGridViewColumn objects, so the list shows each column's
 			// header text rather than its type name.
 			this.cmbFields.ComboBox.DisplayMember = "HeaderText";
-			this.cmbFields.SelectedIndexChanged+=new EventHandler(delegate(object e, EventArgs r) 
+			this.cmbFields.SelectedIndexChanged+=new EventHandler(delegate(object sender, EventArgs e) 
 			{
 				// Clearing the text also drops any filter, because the TextChanged handler sets a
 				// null filter for empty text.
@@ -45,7 +45,7 @@ namespace NETCommon.DataAccessLayer
 			// Starting with no field selected keeps the search box disabled until the user picks a
 			// column.
 			this.cmbFields.SelectedIndex = -1;
-			this.txtField.TextChanged += new EventHandler(delegate(object e, EventArgs r)
+			this.txtField.TextChanged += new EventHandler(delegate(object sender, EventArgs e)
 			{
 				// With no field chosen there is nothing to match against, so any filter already
 				// set is removed.
@@ -84,7 +84,7 @@ namespace NETCommon.DataAccessLayer
 				}
 			});
 
-			this.grid.SelectionChanged += new EventHandler(delegate(object e, EventArgs r) { OnSelectionChanged(new EventArgs()); });
+			this.grid.SelectionChanged += new EventHandler(delegate(object sender, EventArgs e) { OnSelectionChanged(new EventArgs()); });
 			this.grid.CellDoubleClick+=new DataGridViewCellEventHandler(delegate(object sender, DataGridViewCellEventArgs e)
 			{
 				// Header cells report a row or column index of -1; those double clicks are
@@ -113,7 +113,7 @@ namespace NETCommon.DataAccessLayer
 				this.cmbFields.Items.Remove(e.Column);
 			});
 
-			this.btnRefresh.Click += new EventHandler(delegate(object e, EventArgs r) { 
+			this.btnRefresh.Click += new EventHandler(delegate(object sender, EventArgs e) { 
 				RefreshList();
 				// Refreshing resets the search field, which also clears the search text and its
 				// filter.
