@@ -43,32 +43,31 @@ namespace NETCommon.DataAccessLayer
         /// </summary>
         public void Init<T>(XmlDataObjectCollection<T> dataObjects) where T: XmlDataObject
         {
-            XmlDataObjectViewColumn[] vs = dataObjects.View.GetColumns();
-            foreach (XmlDataObjectViewColumn view in vs)
+            foreach (XmlDataObjectViewColumn viewColumn in dataObjects.View.GetColumns())
             {
                 DataGridViewColumn column = null;
 
-                if (view.Type == DataPropertyType.Text)
+                if (viewColumn.Type == DataPropertyType.Text)
                 {
                     column = new DataGridViewTextBoxColumn();
                     column.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleLeft;
                 }
-                else if (view.Type == DataPropertyType.Numeric)
+                else if (viewColumn.Type == DataPropertyType.Numeric)
                 {
                     column = new DataGridViewTextBoxColumn();
                     column.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleRight;
                 }
-                else if (view.Type == DataPropertyType.YesNo)
+                else if (viewColumn.Type == DataPropertyType.YesNo)
                 {
                     column = new DataGridViewCheckBoxColumn();
                     column.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
                 }
-                else if (view.Type == DataPropertyType.DateTime)
+                else if (viewColumn.Type == DataPropertyType.DateTime)
                 {
                     column = new DataGridViewTextBoxColumn();
                     column.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
                 }
-                else if (view.Type == DataPropertyType.Image)
+                else if (viewColumn.Type == DataPropertyType.Image)
                 {
                     column = new DataGridViewImageColumn();
                     column.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
@@ -76,13 +75,13 @@ namespace NETCommon.DataAccessLayer
                 else
                     column = new DataGridViewTextBoxColumn();
 
-                column.ValueType = view.ClsType;
-                column.HeaderText = view.HeaderText;
-                column.Name = view.Name;
+                column.ValueType = viewColumn.ClsType;
+                column.HeaderText = viewColumn.HeaderText;
+                column.Name = viewColumn.Name;
                 // DataPropertyName has to match a property name on the bound objects, or the cell
                 // stays empty.
-                column.DataPropertyName = view.Name;
-                column.Width = view.Width;
+                column.DataPropertyName = viewColumn.Name;
+                column.Width = viewColumn.Width;
 
                 Columns.Add(column);
             }
@@ -120,7 +119,7 @@ namespace NETCommon.DataAccessLayer
 
             if (select)
             {
-                bool ms = MultiSelect;
+                bool multiSelect = MultiSelect;
                 try
                 {
                     // Multi-select is turned off while the position moves so that only the new row
@@ -130,7 +129,7 @@ namespace NETCommon.DataAccessLayer
                 }
                 finally
                 {
-                    MultiSelect = ms;
+                    MultiSelect = multiSelect;
                 }
             }
         }
@@ -167,8 +166,7 @@ namespace NETCommon.DataAccessLayer
             if (index < 0 || index >= Rows.Count)
                 return null;
 
-            DataGridViewRow row = Rows[index];
-            return row.DataBoundItem as XmlDataObject;
+            return Rows[index].DataBoundItem as XmlDataObject;
         }
 
         public void RefreshCurrentItem(XmlDataObject dataObject)
