@@ -113,7 +113,7 @@ namespace NETCommon.DataAccessLayer.Tasks
 			// The next time counts from the last run, or from the start date if the task has never
 			// run. For example, a daily task with PeriodValue 2 that last ran at 10:00 on the 1st
 			// is due at 10:00 on the 3rd.
-			DateTime temp = LastRun == null ? StartDate : LastRun.Value;
+			DateTime nextTime = LastRun == null ? StartDate : LastRun.Value;
 			switch (Period)
 			{
 				case TaskPeriod.Once:
@@ -124,15 +124,15 @@ namespace NETCommon.DataAccessLayer.Tasks
 							return null;
 						break;
 					}
-				case TaskPeriod.Minutely: {temp = temp.AddMinutes(PeriodValue);break;}
-				case TaskPeriod.Hourly: {temp =temp.AddHours(PeriodValue);break;}
-				case TaskPeriod.Daily: {temp = temp.AddDays(PeriodValue);break;}
-				case TaskPeriod.Weekly: {temp = temp.AddDays(PeriodValue*7);break;}
-				case TaskPeriod.Monthly: {temp = temp.AddMonths(PeriodValue);break;}
+				case TaskPeriod.Minutely: {nextTime = nextTime.AddMinutes(PeriodValue);break;}
+				case TaskPeriod.Hourly: {nextTime =nextTime.AddHours(PeriodValue);break;}
+				case TaskPeriod.Daily: {nextTime = nextTime.AddDays(PeriodValue);break;}
+				case TaskPeriod.Weekly: {nextTime = nextTime.AddDays(PeriodValue*7);break;}
+				case TaskPeriod.Monthly: {nextTime = nextTime.AddMonths(PeriodValue);break;}
 			}
 			// An unlisted period returns the base time unchanged, so the task is due on every
 			// pass.
-			return temp;
+			return nextTime;
 		}
 
 		/// <summary>
