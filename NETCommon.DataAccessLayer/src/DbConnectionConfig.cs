@@ -41,8 +41,8 @@ namespace NETCommon.DataAccessLayer
         /// <summary>
         /// For SQL Server Compact the file path is kept in Database.
         /// </summary>
-        public DbConnectionConfig(string sqlCeDatabasa)
-            : this(ConnectionType.SQLServerCompact, "", sqlCeDatabasa, true, "", "")
+        public DbConnectionConfig(string sqlCeDatabase)
+            : this(ConnectionType.SQLServerCompact, "", sqlCeDatabase, true, "", "")
         {
         }
 
