@@ -135,8 +135,8 @@ namespace Office2PDF
                         new PdfConverterEngineAssociation(e, "Zip"));
             }
 
-            string[] ostExts = new string[] { "doc", "docx", "xls", "xlsx", "csv", "ppt", "pptx", "mpp", "vsd", "vdx", "msg" };
-            foreach (string e in ostExts)
+            string[] officeExts = new string[] { "doc", "docx", "xls", "xlsx", "csv", "ppt", "pptx", "mpp", "vsd", "vdx", "msg" };
+            foreach (string e in officeExts)
             {
                 if (!this.EngineManager.Associations.Contains(e))
                 {
