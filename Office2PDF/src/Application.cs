@@ -140,8 +140,7 @@ namespace Office2PDF
             {
                 if (!this.EngineManager.Associations.Contains(e))
                 {
-                    PdfConverterEngineAssociation association = new PdfConverterEngineAssociation(e, "OfficeOLE");
-                    this.EngineManager.Associations.Add(association);
+                    this.EngineManager.Associations.Add(new PdfConverterEngineAssociation(e, "OfficeOLE"));
                 }
             }
 
@@ -299,14 +298,12 @@ namespace Office2PDF
 
         public void ViewLog()
         {
-            string sFile = System.IO.Path.Combine(this.Config.LogFileFolder, "conversion.log");
-            ViewLog(sFile);
+            ViewLog(System.IO.Path.Combine(this.Config.LogFileFolder, "conversion.log"));
         }
 
         public void ClearLog()
         {
-            string sFile = System.IO.Path.Combine(this.Config.LogFileFolder, "conversion.log");
-            ClearLog(sFile);
+            ClearLog(System.IO.Path.Combine(this.Config.LogFileFolder, "conversion.log"));
         }
 
         #endregion
@@ -331,8 +328,7 @@ namespace Office2PDF
         {
             try
             {
-                string dest = "tcp://localhost:8891/Office2PDFObject";
-                Office2PDFObject obj = Activator.GetObject(typeof(Office2PDFObject), dest)
+                Office2PDFObject obj = Activator.GetObject(typeof(Office2PDFObject), "tcp://localhost:8891/Office2PDFObject")
                     as Office2PDFObject;
                 obj.Keep();
                 return obj;
