@@ -279,9 +279,9 @@ namespace Office2PDF
                             return;
 
                         ConverterTaskEventArgs e1 = new ConverterTaskEventArgs(this.Queue.SafeCount, "", this.SuccessCount, this.ErrorCount);
-                        // Fill_ keeps a static copy of the last status for GetStatistics, so it
+                        // StoreStatistics keeps a static copy of the last status for GetStatistics, so it
                         // must be called before each status is raised.
-                        Fill_(e1);
+                        StoreStatistics(e1);
                         this.TheTask.RaiseStatus(e1);
 
                         continue;
@@ -314,7 +314,7 @@ namespace Office2PDF
                     {
                         // status
                         ConverterTaskEventArgs e1 = new ConverterTaskEventArgs(this.Queue.SafeCount, fi.FilePath, this.SuccessCount, this.ErrorCount);
-                        Fill_(e1);
+                        StoreStatistics(e1);
                         this.TheTask.RaiseStatus(e1);
 
                         // A failing before-script is only logged; the conversion still goes ahead.
@@ -664,7 +664,7 @@ namespace Office2PDF
         /// Static state: GetStatistics shows the last status of any task instance. A null argument
         /// clears only the current file.
         /// </summary>
-        static protected void Fill_(ConverterTaskEventArgs e)
+        static protected void StoreStatistics(ConverterTaskEventArgs e)
         {
             if (e == null)
             {
