@@ -278,11 +278,11 @@ namespace Office2PDF
                         if (this.TheTask.CancellationPending)
                             return;
 
-                        ConverterTaskEventArgs e1 = new ConverterTaskEventArgs(this.Queue.SafeCount, "", this.SuccessCount, this.ErrorCount);
+                        ConverterTaskEventArgs statusArgs = new ConverterTaskEventArgs(this.Queue.SafeCount, "", this.SuccessCount, this.ErrorCount);
                         // StoreStatistics keeps a static copy of the last status for GetStatistics, so it
                         // must be called before each status is raised.
-                        StoreStatistics(e1);
-                        this.TheTask.RaiseStatus(e1);
+                        StoreStatistics(statusArgs);
+                        this.TheTask.RaiseStatus(statusArgs);
 
                         continue;
                     }
@@ -313,9 +313,9 @@ namespace Office2PDF
                     try
                     {
                         // status
-                        ConverterTaskEventArgs e1 = new ConverterTaskEventArgs(this.Queue.SafeCount, fi.FilePath, this.SuccessCount, this.ErrorCount);
-                        StoreStatistics(e1);
-                        this.TheTask.RaiseStatus(e1);
+                        ConverterTaskEventArgs statusArgs = new ConverterTaskEventArgs(this.Queue.SafeCount, fi.FilePath, this.SuccessCount, this.ErrorCount);
+                        StoreStatistics(statusArgs);
+                        this.TheTask.RaiseStatus(statusArgs);
 
                         // A failing before-script is only logged; the conversion still goes ahead.
                         if (ExecuteScript(folder.ScriptBefore, context, folder.AssemblyReferences) == false)
