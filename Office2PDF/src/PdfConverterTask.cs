@@ -353,9 +353,7 @@ namespace Office2PDF
         /// </summary>
         private string SolveVar(string template)
         {
-            VariableSolver s = new VariableSolver(true);
-
-            return s.Solve(template, "", false);
+            return new VariableSolver(true).Solve(template, "", false);
         }
 
         /// <summary>
