@@ -514,13 +514,11 @@ namespace Office2PDF
     {
       get
       {
-        NETCommon.DataAccessLayer.XmlDataObjectView view = new NETCommon.DataAccessLayer.XmlDataObjectView(new NETCommon.DataAccessLayer.XmlDataObjectViewColumn[]{
+        return new NETCommon.DataAccessLayer.XmlDataObjectView(new NETCommon.DataAccessLayer.XmlDataObjectViewColumn[]{
           new NETCommon.DataAccessLayer.XmlDataObjectViewColumn("Enabled","",32,NETCommon.DataAccessLayer.DataPropertyType.YesNo),
           new NETCommon.DataAccessLayer.XmlDataObjectViewColumn("Name", "Name", 120, NETCommon.DataAccessLayer.DataPropertyType.Text),
           new NETCommon.DataAccessLayer.XmlDataObjectViewColumn("InputFolder", "Input Folder", 250, NETCommon.DataAccessLayer.DataPropertyType.Text)
         });
-
-        return view;
       }
 
     }
