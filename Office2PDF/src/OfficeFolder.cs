@@ -298,7 +298,7 @@ namespace Office2PDF
 
       // Tracking type 0 reads every existing file up front. Other types instead cap each read at
       // maxFiles.
-      if (trackingType == 0) // Track no files
+      if (trackingType == (int)NETCommon.FS.TrackingType.FileSystemEvents) // Track no files
       {
         // Read all files
         FsFolder.ReadAllFiles();

@@ -27,16 +27,16 @@ namespace Office2PDF.UI
       private void cmbPostExecutionType_SelectedIndexChanged(object sender, EventArgs e)
       {
          int selected = cmbPostExecutionType.SelectedIndex;
-         if (selected == 0) // no execution
+         if (selected == (int)PostExecutionType.NoExecution) // no execution
          {
             this.postExecution1Control.Visible = this.postExecution2Control.Visible = false;
          }
-         else if (selected == 1) // PostExecution
+         else if (selected == (int)PostExecutionType.PostExecution) // PostExecution
          {
             this.postExecution1Control.Visible = true;
             this.postExecution2Control.Visible = false;
          }
-         else if (selected == 2) // CMPostExecution
+         else if (selected == (int)PostExecutionType.PostExecutionCommand) // CMPostExecution
          {
             this.postExecution1Control.Visible = false;
             this.postExecution2Control.Visible = true;
@@ -80,9 +80,9 @@ namespace Office2PDF.UI
       {
          switch (this.cmbPostExecutionType.SelectedIndex)
          {
-            case 0 : return true;
-            case 1 : return this.postExecution1Control.ValidateConfig();
-            case 2 : return this.postExecution2Control.ValidateConfig();
+            case (int)PostExecutionType.NoExecution : return true;
+            case (int)PostExecutionType.PostExecution : return this.postExecution1Control.ValidateConfig();
+            case (int)PostExecutionType.PostExecutionCommand : return this.postExecution2Control.ValidateConfig();
             default: return false;
          }
       }

@@ -35,7 +35,7 @@ namespace Office2PDF.UI
 	        cmbMonitoringType.SelectedIndexChanged += (e, s) => {
 		        // The max files limit only applies to index 1, "Read file blocks".
 		        labelMaxFile.Visible =
-				updMaxFiles.Visible	=	cmbMonitoringType.SelectedIndex==1;
+				updMaxFiles.Visible	=	cmbMonitoringType.SelectedIndex==(int)NETCommon.FS.TrackingType.ReadFileBlocks;
 	        };
 	        // Going through -1 makes sure SelectedIndexChanged fires when index 0 is set, even if
 	        // 0 was already selected, so the file limit controls start hidden.
