@@ -32,7 +32,7 @@ namespace Office2PDF.UI
 	        chkErrorLog.Checked=!chkErrorLog.Checked;	// Try to force the Checked=false event to be raised
 	        
 	        // Folder monitoring
-	        cmbMonitoringType.SelectedIndexChanged += (e, s) => {
+	        cmbMonitoringType.SelectedIndexChanged += (sender, e) => {
 		        // The max files limit only applies to index 1, "Read file blocks".
 		        labelMaxFile.Visible =
 				updMaxFiles.Visible	=	cmbMonitoringType.SelectedIndex==(int)NETCommon.FS.TrackingType.ReadFileBlocks;
