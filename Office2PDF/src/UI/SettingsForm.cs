@@ -91,8 +91,7 @@ namespace Office2PDF.UI
         protected override void OnCancel()
         {
             // Update model
-            string logFileFolder = txtLogFolder.Text.Trim();
-            this.Application.Config.LogFileFolder = logFileFolder;
+            this.Application.Config.LogFileFolder = txtLogFolder.Text.Trim();
 
             NETCommon.App.NETApplication.SetAutoStart(chkAutostart.Checked, "");
             this.Application.Config.AutoStartProcessing = chkAutoStartProcessing.Checked;
@@ -133,8 +132,7 @@ namespace Office2PDF.UI
 
         void btnServiceAccount_Click(object sender, EventArgs e)
         {
-            PDFAService.Controller.ServiceAccountForm f = new PDFAService.Controller.ServiceAccountForm();
-            f.ShowDialog();
+            new PDFAService.Controller.ServiceAccountForm().ShowDialog();
         }
          
         #endregion
