@@ -13,7 +13,7 @@ namespace Office2PDF.Scripting
 		/// <summary>
 		/// Script context dictionary parameters
 		/// </summary>
-		internal Dictionary<string, object> Dictionary { get; private set; }
+		internal Dictionary<string, object> Parameters { get; private set; }
 
 		/// <summary>
 		/// Constructor
@@ -22,7 +22,7 @@ namespace Office2PDF.Scripting
 		{
 			// The dictionary starts empty, so SkipConversion, RootFolder and FolderPath throw
 			// KeyNotFoundException until they are set or copied in with CopyFrom.
-			Dictionary = new Dictionary<string, object>();
+			Parameters = new Dictionary<string, object>();
 		}
 
 		/// <summary>
@@ -34,7 +34,7 @@ namespace Office2PDF.Scripting
 		public object GetParam(string key, object defValue)
 		{
 			// A key that is present with a null value returns null, not defValue.
-			return Dictionary.ContainsKey(key) ? Dictionary[key] : defValue;
+			return Parameters.ContainsKey(key) ? Parameters[key] : defValue;
 		}
 
 		/// <summary>
@@ -44,7 +44,7 @@ namespace Office2PDF.Scripting
 		/// <param name="value">Value</param>
 		public void SetParam(string key, object value)
 		{
-			Dictionary[key] = value;
+			Parameters[key] = value;
 		}
 
 		/// <summary>
@@ -55,7 +55,7 @@ namespace Office2PDF.Scripting
 		{
 			// Keys present in both dictionaries take the value from other, and keys found only
 			// here are kept. A null other throws.
-			foreach (var kv in other) Dictionary[kv.Key] = kv.Value;
+			foreach (var kv in other) Parameters[kv.Key] = kv.Value;
 		}
 
 		/// <summary>
@@ -65,8 +65,8 @@ namespace Office2PDF.Scripting
 		{
 			// The getter indexes the dictionary directly, with no default, and the cast throws if
 			// a script stored a non-bool value under this key.
-			get { return (bool)Dictionary["SkipConversion"]; }
-			set { Dictionary["SkipConversion"] = value; }
+			get { return (bool)Parameters["SkipConversion"]; }
+			set { Parameters["SkipConversion"] = value; }
 		}
 
 		/// <summary>
@@ -74,8 +74,8 @@ namespace Office2PDF.Scripting
 		/// </summary>
 		public string RootFolder
 		{
-			get { return (string)Dictionary["RootFolder"]; }
-			set { Dictionary["RootFolder"] = value; }
+			get { return (string)Parameters["RootFolder"]; }
+			set { Parameters["RootFolder"] = value; }
 		}
 
 		/// <summary>
@@ -83,8 +83,8 @@ namespace Office2PDF.Scripting
 		/// </summary>
 		public string FolderPath
 		{
-			get { return (string)Dictionary["FolderPath"]; }
-			set { Dictionary["FolderPath"] = value; }
+			get { return (string)Parameters["FolderPath"]; }
+			set { Parameters["FolderPath"] = value; }
 		}
 
 		/// <summary>
