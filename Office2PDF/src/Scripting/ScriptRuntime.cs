@@ -220,8 +220,6 @@ namespace Office2PDF.Scripting
 		public static string CreateClass(string className, string methodBody, ScriptType type)
 		{
 			StringBuilder sb = new StringBuilder();
-			
-			string s;
 
 			// For any other type, including VBScript, nothing is appended and the result is an
 			// empty string.
@@ -229,8 +227,7 @@ namespace Office2PDF.Scripting
 			{
 				// The class is declared without an access modifier, so it is internal. methodBody
 				// must already hold complete member declarations in the target language.
-				s = String.Format("class {0} ", className) + "{\r\n";
-				sb.Append(s);
+				sb.Append(String.Format("class {0} ", className) + "{\r\n");
 
 				sb.Append(methodBody);
 
@@ -239,8 +236,7 @@ namespace Office2PDF.Scripting
 			}
 			else if (type == ScriptType.VBNET)
 			{
-				s = String.Format("Class {0} ", className) + "\r\n";
-				sb.Append(s);
+				sb.Append(String.Format("Class {0} ", className) + "\r\n");
 
 				sb.Append(methodBody);
 
