@@ -279,8 +279,8 @@ namespace Office2PDF
                             return;
 
                         ConverterTaskEventArgs statusArgs = new ConverterTaskEventArgs(this.Queue.SafeCount, "", this.SuccessCount, this.ErrorCount);
-                        // StoreStatistics keeps a static copy of the last status for GetStatistics, so it
-                        // must be called before each status is raised.
+                        // StoreStatistics keeps a static copy of the last status for GetStatistics,
+                        // so it must be called before each status is raised.
                         StoreStatistics(statusArgs);
                         this.TheTask.RaiseStatus(statusArgs);
 
