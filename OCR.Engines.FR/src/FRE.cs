@@ -207,90 +207,90 @@ namespace OCR.Engines.FR
 			FREngine.PageProcessingParams p =
 				loader.Engine.CreatePageProcessingParams();
 
-			FREngine.PageAnalysisParams p1 =
+			FREngine.PageAnalysisParams pageAnalysis =
 				p.PageAnalysisParams;
-			p1.DetectInvertedImage =
+			pageAnalysis.DetectInvertedImage =
 				settings.PageAnalysis.DetectInvertedImages;
-			p1.DetectOrientation =
+			pageAnalysis.DetectOrientation =
 				settings.PageAnalysis.DetectOrientation;
-			p1.DetectPictures =
+			pageAnalysis.DetectPictures =
 				settings.PageAnalysis.DetectPictures;
-			p1.DetectTables =
+			pageAnalysis.DetectTables =
 				settings.PageAnalysis.DetectTables;
-			p1.RemoveTexture =
+			pageAnalysis.RemoveTexture =
 				settings.PageAnalysis.RemoveTexture;
-			p1.SingleColumnMode =
+			pageAnalysis.SingleColumnMode =
 				settings.PageAnalysis.SingleColumnMode;
 
-			FREngine.TableAnalysisParams p2 =
+			FREngine.TableAnalysisParams tableAnalysis =
 				p.TableAnalysisParams;
-			p2.DetectCellsOrientation =
+			tableAnalysis.DetectCellsOrientation =
 				settings.TableAnalysis.DetectCellsOrientation;
-			p2.RectangularTables =
+			tableAnalysis.RectangularTables =
 				settings.TableAnalysis.RectangularTables;
-			p2.SingleLinePerCell =
+			tableAnalysis.SingleLinePerCell =
 				settings.TableAnalysis.SingleLinePerCell;
-			p2.SplitOnlyBySeparators =
+			tableAnalysis.SplitOnlyBySeparators =
 				settings.TableAnalysis.SplitOnlyBySeparators;
 
-			FREngine.PageSynthesisParams p3 =
+			FREngine.PageSynthesisParams pageSynthesis =
 				p.PageSynthesisParams;
-			p3.CorrectDynamicRange =
+			pageSynthesis.CorrectDynamicRange =
 				settings.PageSynthesis.CorrectDynamicRange;
-			p3.DetectBackgroundColor =
+			pageSynthesis.DetectBackgroundColor =
 				settings.PageSynthesis.DetectBackColor;
-			p3.DetectBold =
+			pageSynthesis.DetectBold =
 				settings.PageSynthesis.DetectBold;
-			p3.DetectDropCaps =
+			pageSynthesis.DetectDropCaps =
 				settings.PageSynthesis.DetectDropCaps;
-			p3.DetectFontSize =
+			pageSynthesis.DetectFontSize =
 				settings.PageSynthesis.DetectFontSize;
-			p3.DetectItalic =
+			pageSynthesis.DetectItalic =
 				settings.PageSynthesis.DetectItalic;
-			p3.DetectSerifs =
+			pageSynthesis.DetectSerifs =
 				settings.PageSynthesis.DetectSerifs;
-			p3.DetectSmallCaps =
+			pageSynthesis.DetectSmallCaps =
 				settings.PageSynthesis.DetectSmallCaps;
-			p3.DetectSubscriptsSuperscripts =
+			pageSynthesis.DetectSubscriptsSuperscripts =
 				settings.PageSynthesis.DetectSubSuperScripts;
-			p3.DetectTextColor =
+			pageSynthesis.DetectTextColor =
 				settings.PageSynthesis.DetectTextColor;
-			p3.DetectUnderlineStrikeout =
+			pageSynthesis.DetectUnderlineStrikeout =
 				settings.PageSynthesis.DetectUnderlineStrikeout;
-			p3.KeepBullets =
+			pageSynthesis.KeepBullets =
 				settings.PageSynthesis.KeepBullets;
 			// These casts assume the settings' integer values match the engine's enum values.
-			p3.TextExtractionMode =
+			pageSynthesis.TextExtractionMode =
 				(FREngine.TextExtractionModeEnum)settings.PageSynthesis.PdfTextExtr;
 
-			FREngine.RecognizerParams p4 =
+			FREngine.RecognizerParams recognizer =
 				p.RecognizerParams;
-			p4.BalancedMode =
+			recognizer.BalancedMode =
 				settings.Recognizer.BalancedMode;
-			p4.FastMode =
+			recognizer.FastMode =
 				settings.Recognizer.FastMode;
-			p4.OneLinePerBlock =
+			recognizer.OneLinePerBlock =
 				settings.Recognizer.OneLinePerBlock;
-			p4.OneWordPerLine =
+			recognizer.OneWordPerLine =
 				settings.Recognizer.OneWordPerLine;
-			p4.ProhibitHyphenation =
+			recognizer.ProhibitHyphenation =
 				settings.Recognizer.ProhibitHypenation;
-			p4.ProhibitInterblockHyphenation =
+			recognizer.ProhibitInterblockHyphenation =
 				settings.Recognizer.ProhibitInterblockHypenation;
-			p4.ProhibitItalic =
+			recognizer.ProhibitItalic =
 				settings.Recognizer.ProhibitItalic;
-			p4.ProhibitSubscript =
+			recognizer.ProhibitSubscript =
 				settings.Recognizer.ProhibitSubscript;
-			p4.ProhibitSuperscript =
+			recognizer.ProhibitSuperscript =
 				settings.Recognizer.ProhibitSuperscript;
-			p4.TextType =
+			recognizer.TextType =
 				(FREngine.TextTypeEnum)settings.Recognizer.TextType;
 
 			// An unknown language name is ignored and the engine's default language stays in
 			// effect.
 			try
 			{
-				p4.SetPredefinedTextLanguage(settings.Recognizer.RecognitionLanguage);
+				recognizer.SetPredefinedTextLanguage(settings.Recognizer.RecognitionLanguage);
 			}
 			catch
 			{
