@@ -636,11 +636,11 @@ namespace OCR.Engines.FR
 						loader.Engine.CreateLayoutsCollection();
 					FREngine.ImageDocumentsCollection imageDocuments =
 						loader.Engine.CreateImageDocumentsCollection();
-					FREngine.PageProcessingParams ppp = CreatePageProcessingParams();
+					FREngine.PageProcessingParams pageProcessingParams = CreatePageProcessingParams();
 					object exportParams = null;
 					// Every per-page COM object goes into this list so the finally block can
 					// release it, even if recognition stops halfway through the pages.
-					List<object> rlo = new List<object>();
+					List<object> pageComObjects = new List<object>();
 
 					#endregion
 
@@ -664,15 +664,15 @@ namespace OCR.Engines.FR
 							// prepared files.
 							if (imageDoc == null)
 								continue;
-							rlo.Add(imageDoc);
+							pageComObjects.Add(imageDoc);
 
 							// 分析并识别图象。
 							FREngine.Layout layout = loader.Engine.CreateLayout();
-							rlo.Add(layout);
+							pageComObjects.Add(layout);
 							// Layout and image are added to their collections only after
 							// recognition succeeds, so the two collections stay index-aligned for
 							// ExportPages.
-							loader.Engine.AnalyzeAndRecognizePage(imageDoc, ppp, layout, docInfo);
+							loader.Engine.AnalyzeAndRecognizePage(imageDoc, pageProcessingParams, layout, docInfo);
 
 							// 添加到集合。
 							layouts.Add(layout);
@@ -756,44 +756,44 @@ namespace OCR.Engines.FR
 							// Each extra format is exported beside dstFilePath with its extension
 							// swapped. A failure in one is swallowed and the loop moves on to the
 							// next. An unrecognised entry is written as flow-mode text.
-							foreach (string add in additionalExportFormats)
+							foreach (string additionalFormat in additionalExportFormats)
 							{
-								object mycp = null;
+								object additionalExportParams = null;
 								try
 								{
 									// Only XML gets its own export parameters. Every other format
 									// passes null, which gives engine defaults.
 									FREngine.FileExportFormatEnum format =
 										FREngine.FileExportFormatEnum.FEF_TextFlowmode;
-									string sf = add.ToUpper();
-									string dp =
+									string formatName = additionalFormat.ToUpper();
+									string additionalDstFilePath =
 										Path.ChangeExtension(
-										dstFilePath, sf);
-									if (sf == "DOC")
+										dstFilePath, formatName);
+									if (formatName == "DOC")
 										format =
 											FREngine.FileExportFormatEnum.FEF_RTF;
-									else if (sf == "RTF")
+									else if (formatName == "RTF")
 										format =
 											FREngine.FileExportFormatEnum.FEF_RTF;
-									else if (sf == "XLS")
+									else if (formatName == "XLS")
 										format =
 											FREngine.FileExportFormatEnum.FEF_ExcelWorkbook;
-									else if (sf == "TXT")
+									else if (formatName == "TXT")
 										format =
 											FREngine.FileExportFormatEnum.FEF_TextFlowmode;
-									else if (sf == "HTM")
+									else if (formatName == "HTM")
 										format =
 											FREngine.FileExportFormatEnum.FEF_HTML;
-									else if (sf == "XML")
+									else if (formatName == "XML")
 									{
 										format =
 											FREngine.FileExportFormatEnum.FEF_XML;
-										mycp = CreateXmlExportParams();
+										additionalExportParams = CreateXmlExportParams();
 									}
 
 									loader.Engine.ExportPages(
-										format, dp,
-										imageDocuments, layouts, mycp);
+										format, additionalDstFilePath,
+										imageDocuments, layouts, additionalExportParams);
 								}
 								catch
 								{
@@ -802,13 +802,13 @@ namespace OCR.Engines.FR
 								{
 									try
 									{
-										if (mycp != null)
-											ReleaseCom(mycp, false);
+										if (additionalExportParams != null)
+											ReleaseCom(additionalExportParams, false);
 									}
 									catch
 									{
 									}
-									mycp = null;
+									additionalExportParams = null;
 								}
 							}
 						}
@@ -830,7 +830,7 @@ namespace OCR.Engines.FR
 
 						// Release order matters: first the per-page objects, then the emptied
 						// collections, then the shared parameter objects.
-						foreach (object obj in rlo)
+						foreach (object obj in pageComObjects)
 						{
 							ReleaseCom(obj, false);
 						}
@@ -848,8 +848,8 @@ namespace OCR.Engines.FR
 							ReleaseCom(docInfo, false);
 						if (exportParams != null)
 							ReleaseCom(exportParams, false);
-						if (ppp != null)
-							ReleaseCom(ppp, false);
+						if (pageProcessingParams != null)
+							ReleaseCom(pageProcessingParams, false);
 
 						#endregion
 					}
