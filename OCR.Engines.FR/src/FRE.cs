@@ -315,17 +315,17 @@ namespace OCR.Engines.FR
 				mode = CreatePrepareImageMode();
 
 				// 预处理图象。
-				FREngine.StringsCollection strs = null;
+				FREngine.StringsCollection pagePaths = null;
 				try
 				{
 					// Passing -1 as the page argument requests all pages.
-					strs = loader.Engine.PrepareImage(
+					pagePaths = loader.Engine.PrepareImage(
 						srcFilePath, tempPath, mode, -1,
 						null, ref docInfo);
 					List<string> list = new List<string>();
-					for (int i = 0; i < strs.Count; i++)
+					for (int i = 0; i < pagePaths.Count; i++)
 					{
-						list.Add(strs.Item(i));
+						list.Add(pagePaths.Item(i));
 					}
 					return list.ToArray();
 				}
@@ -335,8 +335,8 @@ namespace OCR.Engines.FR
 				}
 				finally
 				{
-					if (strs != null)
-						ReleaseCom(strs, false);
+					if (pagePaths != null)
+						ReleaseCom(pagePaths, false);
 				}
 			}
 			finally
@@ -554,13 +554,13 @@ namespace OCR.Engines.FR
 		/// </summary>
 		private void InternalBeforeEnd(string tmpDst)
 		{
-			object cb = AppDomain.CurrentDomain.GetData("Engine_FREngine");
-			if (cb != null)
+			object hook = AppDomain.CurrentDomain.GetData("Engine_FREngine");
+			if (hook != null)
 			{
 				try
 				{
-					cb.GetType().InvokeMember("InternalBeforeEnd",
-						System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.Instance, null, cb, new object[] { this, tmpDst });
+					hook.GetType().InvokeMember("InternalBeforeEnd",
+						System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.Instance, null, hook, new object[] { this, tmpDst });
 				}
 				catch (Exception err)
 				{
@@ -913,7 +913,7 @@ namespace OCR.Engines.FR
 							settings.ImageProcessing.BlankPageSizeKb);
 
 						List<string> pdfFiles = new List<string>();
-						bool onlyKen = false;
+						bool cancelled = false;
 						for (int i = 0; i < files.Length; i++)
 						{
 							string file = files[i];
@@ -926,7 +926,7 @@ namespace OCR.Engines.FR
 								// page that just finished.
 								if (GlobalProperties.GetBool("AutoOCRSpecialCancel", false))
 								{
-									onlyKen = true;
+									cancelled = true;
 									break;
 								}
 							}
@@ -955,7 +955,7 @@ namespace OCR.Engines.FR
 						// After a cancel, the pages done so far are merged only if
 						// "AutoOCRSpecialKeep" is set. Otherwise nothing is written to
 						// dstFilePath.
-						if (!onlyKen || (onlyKen &&
+						if (!cancelled || (cancelled &&
 							GlobalProperties.GetBool("AutoOCRSpecialKeep", false)))
 						{
 							string tmp = FileName.GetTempFile("pdf");
@@ -1027,15 +1027,15 @@ namespace OCR.Engines.FR
 		public void Recognize(string srcFilePath, string dstFilePath)
 		{
 			// 如果没有开启单页面处理，直接识别。
-			string ext1 = Path.GetExtension(srcFilePath).TrimStart(
+			string srcExt = Path.GetExtension(srcFilePath).TrimStart(
 				new char[] { '.' }).ToLower();
-			string ext2 = Path.GetExtension(dstFilePath).TrimStart(
+			string dstExt = Path.GetExtension(dstFilePath).TrimStart(
 				new char[] { '.' }).ToLower();
 			if (settings.ImageProcessing.SinglePageProcessing)
 			{
-				if (ext1 == "tif" || ext1 == "tiff")
+				if (srcExt == "tif" || srcExt == "tiff")
 				{
-					if (ext2 == "pdf")
+					if (dstExt == "pdf")
 					{
 						ProcessWithSplitPage(srcFilePath, dstFilePath);
 						return;
@@ -1068,13 +1068,13 @@ namespace OCR.Engines.FR
 
 				#endregion
 
-				FREngine.PlainText pl = loader.Engine.RecognizeImageAsPlainText(
+				FREngine.PlainText plainText = loader.Engine.RecognizeImageAsPlainText(
 						srcFilePath, null, null);
 
-				if (pl == null)
+				if (plainText == null)
 					throw new OCREngineException(OCREngineError.RecogFailed);
-				string text = pl.Text;
-				ReleaseCom(pl, false);
+				string text = plainText.Text;
+				ReleaseCom(plainText, false);
 				return text;
 			}
 			catch (OCREngineException err)
@@ -1214,15 +1214,15 @@ namespace OCR.Engines.FR
 		public void Recognize2(string srcFilePath, string dstFilePath, string[] additionalExportFormats)
 		{
 			// 如果没有开启单页面处理，直接识别。
-			string ext1 = Path.GetExtension(srcFilePath).TrimStart(
+			string srcExt = Path.GetExtension(srcFilePath).TrimStart(
 				new char[] { '.' }).ToLower();
-			string ext2 = Path.GetExtension(dstFilePath).TrimStart(
+			string dstExt = Path.GetExtension(dstFilePath).TrimStart(
 				new char[] { '.' }).ToLower();
 			if (settings.ImageProcessing.SinglePageProcessing)
 			{
-				if (ext1 == "tif" || ext1 == "tiff")
+				if (srcExt == "tif" || srcExt == "tiff")
 				{
-					if (ext2 == "pdf")
+					if (dstExt == "pdf")
 					{
 						ProcessWithSplitPage(srcFilePath, dstFilePath);
 						return;
@@ -1237,10 +1237,10 @@ namespace OCR.Engines.FR
 			if (additionalExportFormats != null
 				&& additionalExportFormats.Length > 0)
 			{
-				List<string> ofs = new List<string>(caps.GetOutputFormats());
+				List<string> outputFormats = new List<string>(caps.GetOutputFormats());
 				foreach (string exp in additionalExportFormats)
 				{
-					if (ofs.Contains(exp.ToUpper()))
+					if (outputFormats.Contains(exp.ToUpper()))
 					{
 						exports.Add(exp.ToUpper());
 					}
