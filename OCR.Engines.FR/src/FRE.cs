@@ -1103,9 +1103,9 @@ namespace OCR.Engines.FR
 		public event EventHandler<OCREngineEventArgs> OCREngineEvent
 		{
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-			add { d += value; }
+			add { ocrEngineEvent += value; }
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-			remove { d -= value; }
+			remove { ocrEngineEvent -= value; }
 		}
 
 		#endregion
@@ -1184,13 +1184,13 @@ namespace OCR.Engines.FR
 
 		#region 事件引发。
 
-		private EventHandler<OCREngineEventArgs> d;
+		private EventHandler<OCREngineEventArgs> ocrEngineEvent;
 
 		protected virtual void OnOCREngineEvent(OCREngineEventArgs e)
 		{
 			// The handler is copied first, so an unsubscribe between the check and the call cannot
 			// cause a null call. Handler exceptions are swallowed so they never abort recognition.
-			EventHandler<OCREngineEventArgs> eh = d;
+			EventHandler<OCREngineEventArgs> eh = ocrEngineEvent;
 			if (eh != null)
 			{
 				try
