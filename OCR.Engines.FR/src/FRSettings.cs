@@ -140,14 +140,14 @@ namespace OCR.Engines.FR
 		/// </summary>
 		public DialogResult  ShowDialog(IWin32Window parent)
 		{
-			FRSettings t = new FRSettings();
-			t.FromXml(this.ToXml(ConformanceLevel.Document, false));
+			FRSettings copy = new FRSettings();
+			copy.FromXml(this.ToXml(ConformanceLevel.Document, false));
 			DialogResult dr;
-			using (OCR.Engines.FR.FRESettingsFrm frm = new OCR.Engines.FR.FRESettingsFrm(t))
+			using (OCR.Engines.FR.FRESettingsFrm frm = new OCR.Engines.FR.FRESettingsFrm(copy))
 				dr = frm.ShowDialog(parent);
 
 			if (dr == DialogResult.OK)
-				this.FromXml(t.ToXml(ConformanceLevel.Document, false));
+				this.FromXml(copy.ToXml(ConformanceLevel.Document, false));
 
 			return dr;
 		}
