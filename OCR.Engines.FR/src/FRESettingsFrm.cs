@@ -883,7 +883,7 @@ namespace OCR.Engines.FR
 			// Attached only after the initial index is set, so loading the dialog writes nothing
 			// back. Afterwards each selection writes both flags into frSettings at once, not when
 			// OK is pressed, and keeps at most one flag true.
-			cmbPerformance.SelectedIndexChanged += (e, h) => {
+			cmbPerformance.SelectedIndexChanged += (s, e) => {
 				switch (cmbPerformance.SelectedIndex)
 				{
 					// These case indexes must match the order of the cmbPerformance.Items entries
@@ -948,9 +948,9 @@ namespace OCR.Engines.FR
 				// other, a button fetches it only when clicked.
 				if (!FRE.DoNotCheckAvailablePages)
 				{
-					using (FRE f8 = new FRE())
+					using (FRE engine = new FRE())
 					{
-						this.labelAvailablePages.Text = f8.GetAvailablePages().ToString();
+						this.labelAvailablePages.Text = engine.GetAvailablePages().ToString();
 					}
 				}
 				else
@@ -963,31 +963,31 @@ namespace OCR.Engines.FR
 					// Lines the button up with label8 horizontally and with the OK button
 					// vertically, in the spot of the hidden labels.
 					btn.Location = new System.Drawing.Point(this.label8.Location.X, this.btnOK.Location.Y);
-					using (FRE f8 = new FRE())
+					using (FRE engine = new FRE())
 					{
 						// The button is disabled when the engine reports itself unavailable, so no
 						// fetch can be attempted.
-						btn.Enabled = f8.IsAvailable;
+						btn.Enabled = engine.IsAvailable;
 					}
 					btn.Click += (s, e) =>
 					{
-						var btn1 = s as Button;
+						var clickedButton = s as Button;
 						// DoEvents lets the wait cursor appear before the blocking count call. The
 						// second call in finally restores the cursor display.
 						Application.UseWaitCursor = true;
 						Application.DoEvents();
 						try
 						{
-							using (FRE f8 = new FRE())
+							using (FRE engine = new FRE())
 							{
-								btn1.Text = Resources.strAvailablePages + f8.GetAvailablePages().ToString();
+								clickedButton.Text = Resources.strAvailablePages + engine.GetAvailablePages().ToString();
 							}
 						}
 						catch (Exception x)
 						{
 							// On failure the button shows a count of zero and the error is
 							// reported to the user.
-							btn1.Text = Resources.strAvailablePages + "0";
+							clickedButton.Text = Resources.strAvailablePages + "0";
 							AppMessageBox.DisplayError(x);
 						}
 						finally
